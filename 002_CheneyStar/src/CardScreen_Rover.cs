@@ -1,0 +1,21 @@
+using LanraZo;
+using LanraZo.UI;
+using LanraZo.Model;
+using LanraZo.Util;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CheneyStar
+{
+	/// <summary>
+	/// Card screen that shows the rover card image at 100, 100.
+	/// </summary>
+	public class CardScreen_Rover : ImageScreen
+	{
+		public CardScreen_Rover()
+		{
+			Filename = "UI/Textures/Cards/card_rover";
+			Pos = new Vector2(100, 100);
+		}
+	}
+}
