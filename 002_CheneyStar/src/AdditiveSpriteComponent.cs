@@ -16,7 +16,7 @@ namespace CheneyStar
 		/// of 500 is passed through unchanged.
 		/// </summary>
 		public AdditiveSpriteComponent(gxActor a, string textureName, float scale)
-			: base(a, "Material/DefaultAdditiveSprite", textureName, gxSpriteAlignment.CameraFacing, scale, 500)
+			: base(a, "Material/DefaultAdditiveSprite", textureName, gxSpriteAlignment.CameraFacingYawPitch, scale, 500)
 		{
 			// Do Nothing.
 		}

@@ -52,7 +52,7 @@ namespace CheneyStar
 
 			Mass		= 50000f;
 			MaxVelocity = 64f;
-			MovementMode = gxActor.EMovementMode.Static;
+			MovementMode = GameActor.EMovementMode.Static;
 			FacingMode = EFacingMode.User;
 			Color = Color.DarkGray;
 			IsCollidable = true;
@@ -90,7 +90,7 @@ namespace CheneyStar
 
 			Mass		= 50000f;
 			MaxVelocity = 64f;
-			MovementMode = gxActor.EMovementMode.Static;
+			MovementMode = GameActor.EMovementMode.Static;
 			FacingMode = EFacingMode.User;
 			IsCollidable = true;
 			BoundingSphere sphere = new BoundingSphere(Vector3.Zero, Transform.UniScale);

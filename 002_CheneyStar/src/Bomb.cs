@@ -1,11 +1,7 @@
 using Microsoft.Xna.Framework;
 using LanraZo;
 using Microsoft.Xna.Framework.Graphics;
-using XeArena;
-using LanraZo.Weapons;
 
-using SFX;
-using UI;
 
 namespace CheneyStar
 {
@@ -19,7 +15,7 @@ namespace CheneyStar
 
         public Bomb(GameActor owner) : base(owner)
         {
-            var spriteComponent = new gxSpriteComponent(this, @"Objects/Bullet/bomb", gxSpriteAlignment.CenterCenter, 32.0f);
+            var spriteComponent = new gxSpriteComponent(this, @"Objects/Bullet/bomb", gxSpriteAlignment.CameraFacingYawPitch, 32.0f);
             {
                 sfxComp = new gxSFXComponent(this, "BulletBeamUSA");
 

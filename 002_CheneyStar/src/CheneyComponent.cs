@@ -78,7 +78,7 @@ namespace CheneyStar
 			Sprites.Add(new gx3DSprite("Material/Sprites/Cheney_Mouth", 1));
 
 			SpriteSceneInstance = new CheneySceneInstance(this);
-			SpriteSceneInstance.Alignment = gxSpriteAlignment.CameraLook;
+			SpriteSceneInstance.Alignment = gxSpriteAlignment.CameraFacingYawPitch;
 
 			// Must be assigned before the loop below, because every render instance is built
 			// against SpriteSceneInstance.

@@ -43,7 +43,7 @@ namespace CheneyStar
         {
             base.Initialize();
             // The sprite batch is rebuilt after a device reset by unloading and reloading content.
-            GraphicsDevice.DeviceReset += new EventHandler(GraphicsDevice_DeviceReset);
+            GraphicsDevice.DeviceReset += new EventHandler<EventArgs>(GraphicsDevice_DeviceReset);
 
             gxEventSystem.RegisterEvent("CheneyAddedToWorld", OnCheneyAddedToWorld);
             gxEventSystem.RegisterEvent("CheneyRemovedToWorld", OnCheneyRemovedToWorld);
@@ -102,7 +102,7 @@ namespace CheneyStar
 
         public override void Draw(GameTime gameTime)
         {
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             // Lines are stacked downward from x 600. Each Y step matches the line count of the
             // block above it, for example 90 for the three-line player block.
             Vector2 targetV = new Vector2(600, UIComponent.ScreenSafeArea.Y);

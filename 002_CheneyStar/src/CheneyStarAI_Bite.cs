@@ -1,7 +1,5 @@
 using LanraZo;
 using LanraZo.UI;
-using LanraZo.Model;
-using LanraZo.Util;
 using Microsoft.Xna.Framework;
 
 namespace CheneyStar

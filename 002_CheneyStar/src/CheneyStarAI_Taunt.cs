@@ -91,7 +91,7 @@ namespace CheneyStar
             // Leaving needs all three conditions: the timer has run out, Cheney has stopped
             // talking, and the game is active. While any one fails, the state waits past its
             // timer.
-            if (!GameFSM.Singleton.GameData.CheneyTalking && Timer <= 0.0f && GameFSM.Singleton.GameWorld.GameMode == GameWorld.EGameMode.Active)
+            if (!GameFSM.Singleton.GameData.CheneyTalking && Timer <= 0.0f && GameFSM.Singleton.GameData.GameInPlay)
             {
                 return new CheneyStarAI_Chase(CheneyStar);
             }

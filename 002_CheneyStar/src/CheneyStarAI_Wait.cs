@@ -1,11 +1,7 @@
 using Microsoft.Xna.Framework;
 using LanraZo;
-using XeArena;
-using LanraZo.XBox;
-using LanraZo.Weapons;
 using Microsoft.Xna.Framework.Graphics;
 using LanraZo.UI;
-using SFX;
 
 namespace CheneyStar
 {

@@ -5,9 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 
 using LanraZo;
-using LanraZo.Net;
 using LanraZo.UI;
-using LanraZo.Forms;
 
 namespace CheneyStar
 {

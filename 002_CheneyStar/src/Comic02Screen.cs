@@ -1,12 +1,6 @@
 // Game
 using LanraZo;
-using UI;
 using LanraZo.UI;
-using LanraZo.XBox;
-using LanraZo.ScreenListController;
-using LanraZo.DirComponents;
-using LanraZo.Weapons;
-using SFX;
 
 // Xna 
 using Microsoft.Xna.Framework;

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LanraZo;
 using LanraZo.UI;
-using LanraZo.Util;
 
 namespace CheneyStar
 {

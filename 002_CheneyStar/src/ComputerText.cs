@@ -246,11 +246,7 @@ namespace CheneyStar
                     // skips it.
                     switch (TextAlignment)
                     {
-                        case UIText.Alignment.TopLeft:
-                            break;
-                        case UIText.Alignment.MiddleLeft:
-                            break;
-                        case UIText.Alignment.LowerLeft:
+                        case UIText.Alignment.Left:
                             break;
                         default:
                             return;

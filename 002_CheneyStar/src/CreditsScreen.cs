@@ -25,7 +25,7 @@ namespace CheneyStar
         {
             // Black backing so the additive title images and the fading text show against a dark
             // screen.
-            Color = Microsoft.Xna.Framework.Graphics.Color.Black;
+            Color = Microsoft.Xna.Framework.Color.Black;
         }
 
         List<ScrollText> Scroll = new List<ScrollText>();
@@ -71,7 +71,7 @@ namespace CheneyStar
             UIImage image2 = new UIImage("UI/Textures/ui_title_cheneystar2b",
                 new Microsoft.Xna.Framework.Rectangle(ScreenResolution.Width / 2, ScreenResolution.Height / 2 - 50, 1024, 343));
             image2.BlendMode = Microsoft.Xna.Framework.Graphics.SpriteBlendMode.Additive;
-            image2.Color = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 255, 128);
+            image2.Color = new Microsoft.Xna.Framework.Color(255, 255, 255, 128);
             image2.DestRectangle = new Microsoft.Xna.Framework.Rectangle(ScreenResolution.Width / 2, ScreenSafeArea.Y + 86 - 70, 512, 172);
             // Drawn at half size and half alpha, 70 pixels above the main title, as an additive
             // glow behind it.

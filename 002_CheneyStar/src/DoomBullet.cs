@@ -1,7 +1,5 @@
 using LanraZo;
 using Microsoft.Xna.Framework;
-using LanraZo.Physics;
-using LanraZo.SkinnedModel;
 
 namespace CheneyStar
 {
@@ -74,8 +72,8 @@ namespace CheneyStar
 						Health = 4;
 						MaxVelocity = 300 * GameSpeedScale;
 						Transform.UniScale = 60;
-						BoundingSphere s2 = new BoundingSphere(Vector3.Zero, 30.0f);
-						Bounds = new gxBoundingBoxSphere(ref s2);
+						BoundingSphere s0 = new BoundingSphere(Vector3.Zero, 30.0f);
+						Bounds = new gxBoundingBoxSphere(ref s0);
 						AttachComponent(new gxSpriteComponent(this, "Objects/Bullet/bullet3"));
 						// Primary bullets skip the sound and energy drain, so only the extra shots
 						// play a cue.

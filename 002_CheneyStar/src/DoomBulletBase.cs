@@ -1,7 +1,5 @@
 using LanraZo;
 using Microsoft.Xna.Framework;
-using LanraZo.Physics;
-using LanraZo.SkinnedModel;
 
 namespace CheneyStar
 {

@@ -1,13 +1,7 @@
 using Microsoft.Xna.Framework;
 using LanraZo;
-using XeArena;
-using LanraZo.XBox;
-using LanraZo.Weapons;
 using Microsoft.Xna.Framework.Graphics;
 using LanraZo.UI;
-using SFX;
-using LanraZo.DirComponents;
-using LanraZo.Actions;
 
 namespace CheneyStar
 {

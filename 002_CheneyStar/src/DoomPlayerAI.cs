@@ -1,13 +1,8 @@
 using System;
 using Microsoft.Xna.Framework;
 using LanraZo;
-using XeArena;
 using Microsoft.Xna.Framework.Input;
-using UI;
-using SFX;
 using Microsoft.Xna.Framework.Graphics;
-using LanraZo.XBox;
-using LanraZo.ScreenListController;
 
 namespace CheneyStar
 {

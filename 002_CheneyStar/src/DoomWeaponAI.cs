@@ -1,8 +1,6 @@
 using System;
 using LanraZo;
 using Microsoft.Xna.Framework;
-using LanraZo.Physics;
-using LanraZo.SkinnedModel;
 
 namespace CheneyStar
 {

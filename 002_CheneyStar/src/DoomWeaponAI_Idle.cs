@@ -1,7 +1,5 @@
 using Microsoft.Xna.Framework;
 using LanraZo;
-using LanraZo.Physics;
-using LanraZo.SkinnedModel;
 
 namespace CheneyStar
 {

@@ -67,7 +67,7 @@ namespace CheneyStar
             {
                 vAsteroidPosition = gaClosestAsteroid.Transform.Position;
 
-                if (gaClosestAsteroid.Faction != FactionConstants.FACTIONS.AsteroidFaction)
+                if (gaClosestAsteroid.Faction != Faction.Nuetral)
                 {
                     fAsteroidAvoidRadius = gaClosestAsteroid.Bounds.Radius * 12;
                 }
@@ -79,10 +79,10 @@ namespace CheneyStar
 
             // When nothing is found, the radius and the squared distance are both 0 and the test
             // is false, so gaClosestAsteroid is not dereferenced while null.
-            if ((gaClosestAsteroid != null && gaClosestAsteroid.Faction != FactionConstants.FACTIONS.AsteroidFaction) || closestAsteroidSquared < fAsteroidAvoidRadius * fAsteroidAvoidRadius) // we're in avoid mode...
+            if ((gaClosestAsteroid != null && gaClosestAsteroid.Faction != Faction.Nuetral) || closestAsteroidSquared < fAsteroidAvoidRadius * fAsteroidAvoidRadius) // we're in avoid mode...
             {
 
-                if (gaClosestAsteroid.Faction != FactionConstants.FACTIONS.AsteroidFaction)
+                if (gaClosestAsteroid.Faction != Faction.Nuetral)
                 {
                     // This orbits the defended target while facing it, using the same
                     // cross-product strafe as the stalk state.

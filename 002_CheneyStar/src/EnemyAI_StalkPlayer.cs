@@ -114,7 +114,7 @@ namespace CheneyStar
             {
                 vAsteroidPosition = gaClosestAsteroid.Transform.Position;
 
-                if (avoidance && gaClosestAsteroid.Faction != FactionConstants.FACTIONS.AsteroidFaction)
+                if (avoidance && gaClosestAsteroid.Faction != Faction.Nuetral)
                 {
                     // Bullets (anything not in the asteroid faction) get a radius 12 times their
                     // bounds, against 4 times for asteroids, so fast shots are dodged earlier. For
@@ -131,10 +131,10 @@ namespace CheneyStar
             // Otherwise this only triggers inside the avoid radius. When nothing was found, the
             // radius stays 0 and the 0 < 0 test is false, so gaClosestAsteroid is never
             // dereferenced as null below.
-            if ((avoidance && gaClosestAsteroid != null && gaClosestAsteroid.Faction != FactionConstants.FACTIONS.AsteroidFaction) || closestAsteroidSquared < fAsteroidAvoidRadius * fAsteroidAvoidRadius) // we're in avoid mode...
+            if ((avoidance && gaClosestAsteroid != null && gaClosestAsteroid.Faction != Faction.Nuetral) || closestAsteroidSquared < fAsteroidAvoidRadius * fAsteroidAvoidRadius) // we're in avoid mode...
             {
 
-                if (gaClosestAsteroid.Faction != FactionConstants.FACTIONS.AsteroidFaction)
+                if (gaClosestAsteroid.Faction != Faction.Nuetral)
                 {
                     // Steering along the cross product of the direction to the target and the
                     // target's direction from the origin gives a sideways strafe around the

@@ -106,7 +106,7 @@ namespace CheneyStar
 			{
 				avoidPos					= avoidActor.Transform.Position;
 				// Bullets get twice the clearance of asteroids: 8 radii against 4.
-				if( avoidance && avoidActor.Faction != FactionType.A )
+				if( avoidance && avoidActor.Faction != Faction.Nuetral )
 				{
 					avoidSize				= avoidActor.Bounds.Radius * 8;
 				}
@@ -118,10 +118,10 @@ namespace CheneyStar
 
 			// && binds before ||: with avoidance, any nearby bullet triggers evasion; otherwise
 			// the enemy only reacts inside avoidSize.
-			if( avoidance && avoidActor != null && avoidActor.Faction != FactionType.A || avoidDist < ( avoidSize * avoidSize ) )
+			if( avoidance && avoidActor != null && avoidActor.Faction != Faction.Nuetral || avoidDist < ( avoidSize * avoidSize ) )
 			{
 				// The dodge from bullets circles the player sideways while still facing them.
-				if( avoidActor.Faction != FactionType.A ) //Player bullets
+				if( avoidActor.Faction != Faction.Nuetral ) //Player bullets
 				{
 					// Determine the direction up from player to asteroid center
 					gxVector3 radVect		= gxTrig.SafeNormalize( targetPos - chaserPos );

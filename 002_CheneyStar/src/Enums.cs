@@ -11,6 +11,7 @@ namespace CheneyStar
     public enum Faction
     {
         Nuetral,
+        None = Nuetral,
         Evil,
         Player01,
         Player02,
@@ -43,6 +44,18 @@ namespace CheneyStar
 	{
 		Normal,
 		Doom,
+	};
+
+    /// <summary>
+    /// Attack set CheneyStar uses while chasing; GameData.CheneyAIMode holds it as an int (-1 = all).
+    /// </summary>
+    public enum CheneyAIMode
+	{
+		None = -1,
+		Midnight = 0,
+		Supernova = 1,
+		Hyper = 2,
+		Quantum = 3,
 	};
 
     public enum DoomWeaponType

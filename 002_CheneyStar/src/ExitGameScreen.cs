@@ -40,7 +40,7 @@ namespace CheneyStar
             rc.X += ScreenCenter.X;
             rc.Y += 100;
             ComputerText Text;
-            Text = new ComputerText("SURRENDER TO CHENEYSTAR?", "ui/fonts/BMachine_24", rc, UIText.Alignment.MiddleCenter, true);
+            Text = new ComputerText("SURRENDER TO CHENEYSTAR?", "ui/fonts/BMachine_24", rc, UIText.Alignment.Center, true);
             Text.DrawShadow = true;
             Text.DrawSpriteCarat = true;
             Text.CaretString = " ";
@@ -64,7 +64,7 @@ namespace CheneyStar
                 ComputerText ct =
                     new ComputerText(str, "UI/Fonts/Negative12_36",
                     new Rectangle((ScreenResolution.Width / 2), (ScreenResolution.Height / 2) + (height * i) -60, 1024, 256),
-                    UIText.Alignment.MiddleCenter, false);
+                    UIText.Alignment.Center, false);
                 Attach(ct);
                 ct.DrawSpriteCarat = true;
                 ct.DrawShadow = true;

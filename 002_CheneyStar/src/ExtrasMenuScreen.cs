@@ -111,7 +111,7 @@ namespace CheneyStar
 			Rect.X += ScreenCenter.X;
 			Rect.Y += 60;
 
-            ComputerText txt = new ComputerText(GetTitle(), "ui/fonts/BMachine_24", Rect, UIText.Alignment.CENTER, true);
+            ComputerText txt = new ComputerText(GetTitle(), "ui/fonts/BMachine_24", Rect, UIText.Alignment.Center, true);
 			txt.DrawShadow = true;
 			txt.DrawSpriteCarat = true;
 			txt.CaretString = " ";
@@ -119,7 +119,7 @@ namespace CheneyStar
 
             OptionsCost = new ComputerText("", "UI/Fonts/Negative12_24", 
 				new Rectangle(ScreenResolution.Width/2, ScreenResolution.Height/2 + 140, 1024, 256), 
-				UIText.Alignment.CENTER, false);
+				UIText.Alignment.Center, false);
 			OptionsCost.Color = Color.Yellow;
 			OptionsCost.DrawSpriteCarat = true;
             OptionsCost.DrawShadow = true;
@@ -128,7 +128,7 @@ namespace CheneyStar
 
 			// D08 pads to eight digits, so 20000 points shows as "Points: 00020000".
 			Points = new ComputerText(String.Format("Points: {0:D08}", GameFSM.Singleton.GameData.SaveData.TotalPoints), 
-				"UI/Fonts/Negative12_24", ScreenSafeArea, UIText.Alignment.LEFT, false);
+				"UI/Fonts/Negative12_24", ScreenSafeArea, UIText.Alignment.Left, false);
 			Points.Color = Color.Yellow;
 			Attach(Points);
 
@@ -145,7 +145,7 @@ namespace CheneyStar
 
 				option = new ComputerText(desc, "UI/Fonts/Negative12_24", 
 					new Rectangle(ScreenResolution.Width/2, ScreenResolution.Height/2 - 120 + (50 * i), 1024, 256),
-					UIText.Alignment.CENTER, false);
+					UIText.Alignment.Center, false);
 				option.DrawSpriteCarat = true;
 				option.DrawShadow = true;
 				option.CaretString = " ";
@@ -178,7 +178,7 @@ namespace CheneyStar
             // Navigation and OnSelection depend on that.
             ComputerText more = new ComputerText("[ MORE EXTRAS ]", "UI/Fonts/Negative12_24",
                 new Rectangle(ScreenResolution.Width / 2, ScreenResolution.Height / 2 - 120 + (50 * i), 1024, 256),
-                UIText.Alignment.CENTER, false);
+                UIText.Alignment.Center, false);
             Attach(more);
             more.DrawSpriteCarat = true;
             more.DrawShadow = true;
@@ -388,7 +388,7 @@ namespace CheneyStar
             Rect.X += ScreenCenter.X;
             Rect.Y += 60;
 
-            ComputerText txt = new ComputerText("BUY EXTRA?", "ui/fonts/BMachine_24", Rect, UIText.Alignment.CENTER, true);
+            ComputerText txt = new ComputerText("BUY EXTRA?", "ui/fonts/BMachine_24", Rect, UIText.Alignment.Center, true);
             txt.DrawShadow = true;
             txt.DrawSpriteCarat = true;
             txt.CaretString = " ";
@@ -396,18 +396,18 @@ namespace CheneyStar
 
             BuyItem = new ComputerText(Item, "UI/Fonts/Negative12_24",
                 new Rectangle(ScreenResolution.Width / 2, ScreenResolution.Height / 2 - 120 , 1024, 256),
-                UIText.Alignment.CENTER, false);
+                UIText.Alignment.Center, false);
             BuyItem.Color = Color.White;
             Attach(BuyItem);
 
             OptionsCost = new ComputerText(String.Format("Cost: -{0:D} points", Cost), "UI/Fonts/Negative12_24",
                 new Rectangle(ScreenResolution.Width / 2, ScreenResolution.Height / 2 - 70, 1024, 256),
-                UIText.Alignment.CENTER, false);
+                UIText.Alignment.Center, false);
             OptionsCost.Color = Color.Red;
             Attach(OptionsCost);
 
             Points = new ComputerText(String.Format("Points: {0:D08}", GameFSM.Singleton.GameData.SaveData.TotalPoints),
-                "UI/Fonts/Negative12_24", ScreenSafeArea, UIText.Alignment.LEFT, false);
+                "UI/Fonts/Negative12_24", ScreenSafeArea, UIText.Alignment.Left, false);
             Points.Color = Color.Yellow;
             Attach(Points);
 
@@ -420,7 +420,7 @@ namespace CheneyStar
             {
                 ComputerText option = new ComputerText(str, "UI/Fonts/Negative12_24",
                     new Rectangle(ScreenResolution.Width / 2, ScreenResolution.Height / 2 + (50 * i), 1024, 256),
-                    UIText.Alignment.CENTER, false);
+                    UIText.Alignment.Center, false);
                 Attach(option);
                 option.DrawSpriteCarat = true;
                 option.DrawShadow = true;

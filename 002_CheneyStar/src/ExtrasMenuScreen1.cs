@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LanraZo;
-using LanraZo.SFX;
 using LanraZo.UI;
 
 namespace CheneyStar

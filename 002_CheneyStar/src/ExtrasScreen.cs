@@ -1,5 +1,4 @@
 using LanraZo;
-using LanraZo.Input;
 using LanraZo.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

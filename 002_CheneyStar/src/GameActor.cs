@@ -211,8 +211,8 @@ namespace CheneyStar
 				a2.LastVelocity,
 				a1.Mass,
 				a2.Mass,
-				ref a1.Velocity,
-				ref a2.Velocity);
+				out a1.Velocity,
+				out a2.Velocity);
 			// Scaling after the exchange bleeds energy each bounce; with 0.75 on both, a bounce
 			// keeps 75% of speed.
 			a1.Velocity *= a1.Restitution;

@@ -1,8 +1,4 @@
 using LanraZo;
-using LanraZo.Forge;
-using LanraZo.Net;
-using SFX;
-using UI;
 
 namespace CheneyStar
 {

@@ -27,6 +27,7 @@ namespace CheneyStar
 		public int Score;
 
 		public int Difficulty = 0;
+		public enum DifficultyType { Easy, Normal, Hard, Impossible }
 
 		public int CurrentLevel = 1;
 		public int NumLives = 3;

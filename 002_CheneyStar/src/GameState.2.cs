@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
-using LanraZo.Layering;
 using Microsoft.Xna.Framework.Media;
 
 namespace CheneyStar
@@ -453,7 +452,7 @@ namespace CheneyStar
 			// Attach the Cheneystar Text
 			ScreenSafeArea.X = ScreenSafeArea.X + UIComponent.ScreenCenter.X;
 			ScreenSafeArea.Y =  ScreenSafeArea.Y+ 100;
-			ComputerText caption = new ComputerText("BUY CHENEYSTAR?", "ui/fonts/BMachine_24", ScreenSafeArea, UIText.Alignment.Centre, true);
+			ComputerText caption = new ComputerText("BUY CHENEYSTAR?", "ui/fonts/BMachine_24", ScreenSafeArea, UIText.Alignment.Center, true);
 			caption.DrawShadow = true;
 			caption.DrawSpriteCarat = true;
 			caption.CaretString = " ";
@@ -462,7 +461,7 @@ namespace CheneyStar
 			if (Message != "")
 			{
 				ScreenSafeArea.Y = ScreenSafeArea.Y + 50;
-				ComputerText message = new ComputerText(Message, "ui/fonts/BMachine_12", ScreenSafeArea, UIText.Alignment.Centre, true);
+				ComputerText message = new ComputerText(Message, "ui/fonts/BMachine_12", ScreenSafeArea, UIText.Alignment.Center, true);
 				message.DrawShadow = true;
 				message.DrawSpriteCarat = true;
 				message.CaretString = " ";
@@ -502,7 +501,7 @@ namespace CheneyStar
 					str,
 					 "UI/Fonts/Negative12_36",
 					 position,
-					UIText.Alignment.Centre, false);
+					UIText.Alignment.Center, false);
 				Attach(ChoiceText);
 				ChoiceText.DrawSpriteCarat = true;
 				ChoiceText.DrawShadow = true;

@@ -1,17 +1,11 @@
 using LanraZo;
 using LanraZo.UI;
-using LanraZo.Model;
-using LanraZo.Util;
-using LanraZo.Storage;
-using LanraZo.Render;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Input;
 
-using LanraZo.Physics;
-using LanraZo.SkinnedModel;
 using CheneyStar;
 
 namespace CheneyStar

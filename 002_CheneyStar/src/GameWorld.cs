@@ -15,7 +15,7 @@ namespace CheneyStar
     /// </summary>
     public class GameWorld : gxWorld
     {
-        public GameMode GameMode = null;
+        public GameMode GameMode = GameMode.Normal;
         public GameActor Player = null;
         public float Radius = 3000;
         public gxTimer HarvesterSpawnDelay = new gxTimer();

@@ -28,9 +28,9 @@ namespace CheneyStar
 
         public static readonly VertexElement[] VertexElements = new VertexElement[]
         {
-            new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-            new VertexElement(0, 12, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0),
-            new VertexElement(0, 16, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0)
+            new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
+            new VertexElement(12, VertexElementFormat.Color, VertexElementUsage.Color, 0),
+            new VertexElement(16, VertexElementFormat.Single, VertexElementUsage.PointSize, 0)
         };
 
         public static readonly int VertexSize = 4 * 5;
@@ -133,10 +133,8 @@ namespace CheneyStar
 
                 Effect.Parameters["Alpha"].SetValue(DrawColor.Current.A / 255.0f);
 
-                Effect.GraphicsDevice.VertexDeclaration = new VertexDeclaration(Effect.GraphicsDevice, HUDRadarVertex.VertexElements);
+                Effect.GraphicsDevice.VertexDeclaration = new VertexDeclaration(HUDRadarVertex.VertexElements);
 
-                Effect.GraphicsDevice.RenderState.PointSpriteEnable = true;
-                Effect.GraphicsDevice.RenderState.PointSize = 32.0f;
 
                 Effect.Begin(SaveStateMode.SaveState);
                 Effect.CurrentTechnique.Passes[0].Begin();
@@ -148,7 +146,6 @@ namespace CheneyStar
                 Effect.CurrentTechnique.Passes[0].End();
                 Effect.End();
 
-                Effect.GraphicsDevice.RenderState.PointSpriteEnable = false;
 
                 gxGlobalEffect.Singleton.GlobalEffect.Parameters["ProjectionMatrix"].SetValue(savedProj);
 

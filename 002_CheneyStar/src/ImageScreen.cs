@@ -29,7 +29,7 @@ namespace CheneyStar
 
         public ImageScreen()
         {
-            Color = Microsoft.Xna.Framework.Graphics.Color.Black;
+            Color = Microsoft.Xna.Framework.Color.Black;
         }
 
         public override void OnEnterScreen(UIScreen lastScreen)

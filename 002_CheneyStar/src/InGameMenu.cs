@@ -53,7 +53,7 @@ namespace CheneyStar
                 ComputerText ct =
                     new ComputerText(str, "UI/Fonts/Negative12_24",
                     new Rectangle((ScreenResolution.Width / 2), (ScreenResolution.Height / 2) + (50 * i) - 60, 1024, 256),
-                    UIText.Alignment.MiddleCenter, false);
+                    UIText.Alignment.Center, false);
                 Attach(ct);
                 ct.DrawSpriteCarat = true;
                 ct.DrawShadow = true;

@@ -1,13 +1,7 @@
 // Game
 using System.Text;
 using LanraZo;
-using UI;
 using LanraZo.UI;
-using LanraZo.XBox;
-using LanraZo.ScreenListController;
-using LanraZo.DirComponents;
-using LanraZo.Weapons;
-using SFX;
 
 // Xna 
 using Microsoft.Xna.Framework;
@@ -63,7 +57,7 @@ namespace CheneyStar
             Attach(titleGroup);
 
             HintText hotKeys = new HintText();
-            hotKeys.AddHint(HintType.YButton, Program.Helper.GetString("base_ui_exit"));
+            hotKeys.AddHint(HintType.YButton, "Exit");
             titleGroup.Attach(hotKeys);
 
             var group2 = new UIGroup();
@@ -72,7 +66,7 @@ namespace CheneyStar
 
             // The text rectangle is anchored at the screen centre; with centred alignment the
             // caption is centred on that point.
-            Iam = new ComputerText("", "UI/Fonts/Negative12_36", new Rectangle(ScreenResolution.Width / 2, ScreenResolution.Height / 2, 1024, 256), UIText.Alignment.Centered, true);
+            Iam = new ComputerText("", "UI/Fonts/Negative12_36", new Rectangle(ScreenResolution.Width / 2, ScreenResolution.Height / 2, 1024, 256), UIText.Alignment.Center, true);
             Iam.DrawSpriteCarat = true;
             Iam.DrawShadow = true;
             Iam.CaretString = " ";

@@ -19,7 +19,7 @@ namespace CheneyStar
 
         public Mite(GameEventToken e)
         {
-            AttachComponent(new gxSpriteComponent(this, "Material/mite", gxSpriteAlignment.Center, 1.0f));
+            AttachComponent(new gxSpriteComponent(this, "Material/mite", gxSpriteAlignment.CameraFacingYawPitch, 1.0f));
 
             Controller = new MiteController( this );
 

@@ -30,7 +30,7 @@ namespace CheneyStar
             // A near-zero mass, presumably so collisions barely push the pod around.
             Mass = 0.0001f;
             Faction = Faction.Evil;
-            Color = Microsoft.Xna.Framework.Graphics.Color.OrangeRed;
+            Color = Microsoft.Xna.Framework.Color.OrangeRed;
 
             var sp = new BoundingSphere(Vector3.Zero, 80.0f);
             Bounds = new gxBoundingBoxSphere(ref sp);

@@ -1,16 +1,9 @@
 using Microsoft.Xna.Framework;
 using LanraZo;
 using LanraZo.UI;
-using UI;
-using XeArena;
-using LanraZo.XBox;
-using LanraZo.Weapons;
-using SFX;
 
-using LanraZo.ScreenListController;
 using Microsoft.Xna.Framework.Graphics;
 
-using LanraZo.PathTools;
 
 namespace CheneyStar
 {

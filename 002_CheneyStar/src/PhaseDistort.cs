@@ -1,12 +1,12 @@
 #region Using Statements
 
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 
-using LanraZo.SFX;
 using LanraZo;
 #endregion
 
@@ -52,10 +52,10 @@ namespace CheneyStar
                 // PreserveContents keeps a target's pixels after it is unbound, which the swap in
                 // End relies on.
                 renderTarget = new RenderTarget2D(PhaseEffect.GraphicsDevice,
-                    width, height, 1, format, RenderTargetUsage.PreserveContents);
+                    width, height, false, format, DepthFormat.Depth24Stencil8, 0, RenderTargetUsage.PreserveContents);
 
                 renderTarget2 = new RenderTarget2D(PhaseEffect.GraphicsDevice,
-                    width, height, 1, format, RenderTargetUsage.PreserveContents);
+                    width, height, false, format, DepthFormat.Depth24Stencil8, 0, RenderTargetUsage.PreserveContents);
 
                 if (PhaseEffect != null && renderTarget != null)
                 {

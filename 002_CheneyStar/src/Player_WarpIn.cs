@@ -2,13 +2,8 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using LanraZo;
-using XeArena;
 using Microsoft.Xna.Framework.Input;
-using UI;
-using SFX;
 using Microsoft.Xna.Framework.Graphics;
-using LanraZo.XBox;
-using LanraZo.ScreenListController;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace CheneyStar

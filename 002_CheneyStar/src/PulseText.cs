@@ -3,13 +3,11 @@ using System;
 using System.Collections.Generic;
 using LanraZo;
 using LanraZo.UI;
-using LanraZo.XBox;
 
 // Xna
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using XeArena;
 using DC = LanraZo.UI.UIComponent;
 
 namespace CheneyStar
@@ -197,7 +195,7 @@ namespace CheneyStar
                             // rectangle's X is the anchor point.
                             DrawRectangle.X -= (int)TextSize.X;
                             break;
-                        case Alignment.Centered:
+                        case Alignment.Center:
                             DrawRectangle.X -= (int)(TextSize.X * 0.5f);
                             break;
                         case Alignment.Left:

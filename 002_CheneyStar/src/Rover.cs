@@ -1,6 +1,5 @@
 using LanraZo;
 using Microsoft.Xna.Framework;
-using gxTween;
 
 namespace CheneyStar
 {
@@ -11,7 +10,7 @@ namespace CheneyStar
         public Rover(GameEventToken e)
         {
             AttachComponent(new SpriteComponent(this, "Textures/Sprites/rover"));
-            SpriteComponent sprite = Component<SpriteComponent>() as SpriteComponent;
+            SpriteComponent sprite = FindComponentByType(typeof(SpriteComponent)) as SpriteComponent;
             Controller = new RoverController(this);
 
             Transform.UniScale = 70;
@@ -20,7 +19,7 @@ namespace CheneyStar
             Mass = 0.0001f;
             Faction = Faction.Evil;
             Points = 100;
-            Color = Microsoft.Xna.Framework.Graphics.Color.YellowGreen;
+            Color = Microsoft.Xna.Framework.Color.YellowGreen;
             BoundingSphere sphere = new BoundingSphere(Microsoft.Xna.Framework.Vector3.Zero, 35);
             Bounds = new gxBoundingBoxSphere(ref sphere);
             IsCollidable = true;

@@ -155,7 +155,7 @@ namespace CheneyStar
             GraphicsDevice g = gxGraphicsDeviceManager.GetSingleton().GraphicsDevice;
             g.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, this.Color, 1f, 0);
 
-            context.SpriteBatch.Begin();
+            context.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace CheneyStar
             base.OnEnterScreen(lastScreen);
 
             int key = 0;
-            if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, ref key))
+            if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, out key))
             {
                 HUD_SFX.Text = iSFX.ToString();
             }
@@ -267,7 +267,7 @@ namespace CheneyStar
             else if (LocalGamePad.APressed)
             {
                 int key = 0;
-                if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, ref key))
+                if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, out key))
                 {
                     // Clearing the world before each play also removes the asteroid, so after the
                     // first play only the particle manager and the new effect remain.
@@ -284,7 +284,7 @@ namespace CheneyStar
                 if (--iSFX < 0) iSFX = 0;
                 
                 int key = 0;
-                if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, ref key))
+                if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, out key))
                 {
                     HUD_SFX.Text = gxSFXFactory.Singleton.SFXNames[key];
                 }
@@ -296,7 +296,7 @@ namespace CheneyStar
                     iSFX = gxSFXFactory.Singleton.SFXDictionary.Count - 1;
 
                 int key = 0;
-                if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, ref key))
+                if (gxSFXFactory.Singleton.GetSFXKeyByIndex(iSFX, out key))
                 {
                     HUD_SFX.Text = gxSFXFactory.Singleton.SFXNames[key];
                 }

@@ -10,7 +10,7 @@ namespace CheneyStar
         {
             // The asset path has no format placeholders, so string.Format returns it unchanged.
             string texture = string.Format("Material/SpaceScene/spacedust01");
-            AttachComponent(new gxSpriteComponent(this, texture, gxSpriteAlignment.Center, 1));
+            AttachComponent(new gxSpriteComponent(this, texture, gxSpriteAlignment.CameraFacingYawPitch, 1));
         }
         public override void Tick(float elapsedTime)
         {

@@ -16,7 +16,6 @@ namespace CheneyStar
         private string POI = "";
         private const int MapSize = 1024;
         private RenderTargetCube RenderTarget;
-        private DepthStencilBuffer DepthStencilBuffer;
         private int Planet;
         private float PlanetRadius;
         public Color ClearColor = Color.Black;
@@ -119,15 +118,11 @@ namespace CheneyStar
         public void RenderScene()
         {
             GraphicsDevice device = gxGraphicsDeviceManager.GetGraphicsDevice();
-            RenderTarget = new RenderTargetCube(device, SpaceScene.MapSize, 1, device.DisplayMode.Format, RenderTargetUsage.PlatformContents);
-            // The depth buffer must match the size of the cube faces, because the default back
-            // buffer depth has a different size.
-            DepthStencilBuffer = new DepthStencilBuffer(device, MapSize, MapSize, DepthFormat.Depth24Stencil8);
+            RenderTarget = new RenderTargetCube(device, SpaceScene.MapSize, false, device.DisplayMode.Format, DepthFormat.Depth24Stencil8, 0, RenderTargetUsage.PlatformContents);
 
-            // The current target, depth buffer and viewport are saved here and put back once all
+            // The current target and viewport are saved here and put back once all
             // faces are drawn.
             RenderTarget2D oldTarget = device.GetRenderTarget(0) as RenderTarget2D;
-            DepthStencilBuffer ds = device.DepthStencilBuffer;
             Viewport viewport = device.Viewport;
 
             Viewport cube = device.Viewport;
@@ -141,7 +136,6 @@ namespace CheneyStar
 
             View.Viewport = cube;
             device.Viewport = cube;
-            device.DepthStencilBuffer = DepthStencilBuffer;
 
             // A 90 degree field of view at aspect 1 gives each face exactly one sixth of the
             // sphere, so the faces meet without gaps.
@@ -225,18 +219,11 @@ namespace CheneyStar
                 View.Render();
             }
 
-            device.DepthStencilBuffer = ds;
             device.SetRenderTarget(0, oldTarget);
             // The texture is read once all six faces are done and the original target is bound
             // again.
-            CubeMap = RenderTarget.GetTexture();
+            CubeMap = RenderTarget;
             device.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Black, 1, 0);
-
-            // clean up
-            DepthStencilBuffer.Dispose();
-            // The target is disposed right after GetTexture, so CubeMap has to stay usable on its
-            // own after this point.
-            RenderTarget.Dispose();
 
             View.ViewMatrix = oldViewMatrix;
             View.ProjectionMatrix = oldPerspMatrix;

@@ -17,8 +17,8 @@ namespace CheneyStar
         /// Every sprite uses the default sprite material with full alignment. The final argument is
         /// fixed at 500.
         /// </summary>
-        public SpriteComponent(gxActor a, string textureName, float scale)
-             : base(a, "Material/DefaultSprite", textureName, gxSpriteAlignment.AlignAll, scale, 500)
+        public SpriteComponent(gxActor a, string textureName, float scale = 1.0f)
+             : base(a, "Material/DefaultSprite", textureName, gxSpriteAlignment.CameraFacingYawPitch, scale, 500)
         {
         }
 

@@ -18,7 +18,7 @@ namespace CheneyStar
 		public Star(string starset, int iType)
 		{
 			string str = string.Format("Material/SpaceScene/{1:S}/star{0:D02}", iType, starset);
-			AttachComponent(new gxSpriteComponent(this, str, gxSpriteAlignment.CENTER, 1.0f, 200));
+			AttachComponent(new gxSpriteComponent(this, str, gxSpriteAlignment.CameraFacingYawPitch, 1.0f, 200));
 		}
 
 		public override void Tick(float elapsedTime)
@@ -51,7 +51,7 @@ namespace CheneyStar
 		public Sun(string starset, int iType)
 		{
 			string str = string.Format("Material/SpaceScene/{1:S}/sun{0:D02}", iType, starset);
-			AttachComponent(new gxSpriteComponent(this, str, gxSpriteAlignment.CENTER, 1.0f));
+			AttachComponent(new gxSpriteComponent(this, str, gxSpriteAlignment.CameraFacingYawPitch, 1.0f));
 		}
 
 		public override void Tick(float elapsedTime)

@@ -77,7 +77,7 @@ namespace CheneyStar
 			r.Y += 10;
 
 			HUD_Group = new UIGroup();
-			HUD_TOPTITLETEXT = new ComputerText("TOP HUMAN SCUM", "ui/fonts/BMachine_24", r, UIText.Alignment.MiddleCenter, true);
+			HUD_TOPTITLETEXT = new ComputerText("TOP HUMAN SCUM", "ui/fonts/BMachine_24", r, UIText.Alignment.Center, true);
 			HUD_TOPTITLETEXT.DrawShadow = true;
 			HUD_TOPTITLETEXT.DrawSpriteCarat = true;
 			HUD_TOPTITLETEXT.CaretString = " ";

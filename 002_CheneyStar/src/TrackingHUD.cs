@@ -25,7 +25,7 @@ namespace CheneyStar
             Vector2 ViewportSize = new Vector2(vp.Width, vp.Height);
             effect.Parameters["ViewportSize"].SetValue(ViewportSize);
 
-            Text = new UIText("", "ui/fonts/BMachine_8", rc, UIText.Alignment.TopLeft);
+            Text = new UIText("", "ui/fonts/BMachine_8", rc, UIText.Alignment.Left);
             Attach(Text);
         }
         ~TrackingHUD() { }
@@ -137,7 +137,7 @@ namespace CheneyStar
                 // default batch.
                 context.SpriteBatch.End();
                 effect.End();
-                context.SpriteBatch.Begin();
+                context.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             }
         }
 

@@ -275,7 +275,7 @@ namespace CheneyStar
 
             // After a device reset the SpriteBatch and text object are rebuilt through
             // UnloadContent and LoadContent.
-            GraphicsDevice.DeviceReset += new EventHandler(GraphicsDevice_DeviceReset);
+            GraphicsDevice.DeviceReset += new EventHandler<EventArgs>(GraphicsDevice_DeviceReset);
 
 			CheneyLineList awaken = new CheneyLineList();
 			awaken.Add(new CheneyLine(Priority.Taunt, "CHENEY_AWAKEN_Beware_I_Live",		"Beware I live!"));
@@ -541,7 +541,7 @@ namespace CheneyStar
 			Rectangle r = UIComponent.ScreenSafeArea;
 			r.X += UIComponent.ScreenCenter.X;
 			r.Y += 600;
-			Text = new ComputerText("", "ui/fonts/BMachine_12", r, UIText.Alignment.MiddleCenter, true);
+			Text = new ComputerText("", "ui/fonts/BMachine_12", r, UIText.Alignment.Center, true);
 			Text.CaretString = " ";
 			Text.Uppercase = true;
 			Text.DrawSpriteCarat = true;
@@ -777,7 +777,7 @@ namespace CheneyStar
 		{
 			var elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
 			// Empty subtitle text is not drawn, so the FENTARO lines and idle frames draw nothing.
 			if( Text.Text != "" )

@@ -57,7 +57,7 @@ namespace CheneyStar
             HUD_Radar = new HUDRadar();
             HUD_Message = new LanraZo.UI.UIText("", "ui/fonts/BMachine_8", new Microsoft.Xna.Framework.Rectangle(LanraZo.UI.UIComponent.ScreenSafeArea.X + LanraZo.UI.UIComponent.ScreenSafeArea.Width - 100, 83, 200, 300), UIText.Alignment.Right);
             // Alpha zero so the first message fades in towards white instead of popping.
-            HUD_Message.Color = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 255, 0);
+            HUD_Message.Color = new Microsoft.Xna.Framework.Color(255, 255, 255, 0);
             HUD_Message.Visible = false;
             HUD_Chain = new LanraZo.UI.UIText("", "ui/fonts/FragileBombers_32", new Microsoft.Xna.Framework.Rectangle(LanraZo.UI.UIComponent.ScreenSafeArea.X + LanraZo.UI.UIComponent.ScreenSafeArea.Width - 80, LanraZo.UI.UIComponent.ScreenSafeArea.Y + LanraZo.UI.UIComponent.ScreenSafeArea.Height - 80, 100, 100));
 
@@ -122,7 +122,7 @@ namespace CheneyStar
             HUD_Message.Visible = true;
             // The fade-in target is set here; OnUpdate swaps it for transparent during the last
             // second.
-            HUD_Message.DestColor = Microsoft.Xna.Framework.Graphics.Color.White;
+            HUD_Message.DestColor = Microsoft.Xna.Framework.Color.White;
             MessageTimer.Reset(5.0f);
             LanraZo.gxSound.PlayCue("SFX_UI_Alert");
         }
@@ -136,7 +136,7 @@ namespace CheneyStar
                 // Visible is cleared.
                 if (MessageTimer.TimeLeft < 1.0f)
                 {
-                    HUD_Message.DestColor = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 255, 0);
+                    HUD_Message.DestColor = new Microsoft.Xna.Framework.Color(255, 255, 255, 0);
                 }
 
                 if (MessageTimer.Expired == true)

@@ -73,14 +73,14 @@ namespace CheneyStar
                     {
                         // Cross-fades grey and lit by v. Each Push is matched by a Pop, so the
                         // colour stack ends where it started.
-                        LanraZo.UI.UIComponent.DrawColor.Push(new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, (1.0f - v)));
+                        LanraZo.UI.UIComponent.DrawColor.Push(new Microsoft.Xna.Framework.Color(Microsoft.Xna.Framework.Color.White, (1.0f - v)));
                         context.SpriteBatch.Draw(
                             GreyTexture,
                             new Microsoft.Xna.Framework.Rectangle(x, y, 50, 32),
                             LanraZo.UI.UIComponent.DrawColor.Current);
                         LanraZo.UI.UIComponent.DrawColor.Pop();
 
-                        LanraZo.UI.UIComponent.DrawColor.Push(new Microsoft.Xna.Framework.Graphics.Color(Microsoft.Xna.Framework.Graphics.Color.White, (v)));
+                        LanraZo.UI.UIComponent.DrawColor.Push(new Microsoft.Xna.Framework.Color(Microsoft.Xna.Framework.Color.White, (v)));
                         context.SpriteBatch.Draw(
                             OnTexture,
                             new Microsoft.Xna.Framework.Rectangle(x, y, 50, 32),

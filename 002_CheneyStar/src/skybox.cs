@@ -44,13 +44,13 @@ namespace CheneyStar
         {
             // Adds one reset handler for each attached component, and DetachComponent removes one,
             // so attaches and detaches must stay paired.
-            gxGraphicsDeviceManager.GetGraphicsDevice().DeviceReset += new EventHandler(Skybox_OnReset_EventHandler);
+            gxGraphicsDeviceManager.GetGraphicsDevice().DeviceReset += new EventHandler<EventArgs>(Skybox_OnReset_EventHandler);
             base.AttachComponent(comp);
         }
         // ============================================================================================================
         public override void DetachComponent(gxActorComponent comp)
         {
-            gxGraphicsDeviceManager.GetGraphicsDevice().DeviceReset -= new EventHandler(Skybox_OnReset_EventHandler);
+            gxGraphicsDeviceManager.GetGraphicsDevice().DeviceReset -= new EventHandler<EventArgs>(Skybox_OnReset_EventHandler);
             base.DetachComponent(comp);
         }
         // ============================================================================================================
@@ -66,7 +66,7 @@ namespace CheneyStar
                 // scene's default.
                 if (strStarSet == "Blue")
                 {
-                    ss.ClearColor = new Microsoft.Xna.Framework.Graphics.Color(0, 0, 32);
+                    ss.ClearColor = new Microsoft.Xna.Framework.Color(0, 0, 32);
                 }
 
                 ss.BuildScene();

@@ -52,7 +52,7 @@ namespace LanraZo
 				Material = new gxMaterial();
 
 			// Create the vertex declaration
-			m_VertexDeclaration = new VertexDeclaration( device, VertexPositionColorTexture.VertexElements );
+			m_VertexDeclaration = VertexPositionColorTexture.VertexDeclaration;
 
 			// Default render state values for transparent sprites
 			if ( Material.Phase != null )
@@ -75,8 +75,8 @@ namespace LanraZo
 				m_VB2.Dispose();
 			// Two equally sized buffers are alternated between frames so that a buffer is not
 			// rewritten while the GPU may still be reading it.
-			m_VB = new VertexBuffer( device, VertexPositionColorTexture.SizeInBytes * MaxSprites * 6, BufferUsage.WriteOnly );
-			m_VB2 = new VertexBuffer( device, VertexPositionColorTexture.SizeInBytes * MaxSprites * 6, BufferUsage.WriteOnly );
+			m_VB = new VertexBuffer( device, typeof( VertexPositionColorTexture ), MaxSprites * 6, BufferUsage.WriteOnly );
+			m_VB2 = new VertexBuffer( device, typeof( VertexPositionColorTexture ), MaxSprites * 6, BufferUsage.WriteOnly );
 
 			for ( int i = 0; i < MaxSprites; ++i )
 			{
@@ -210,7 +210,7 @@ namespace LanraZo
 
 			// Tell the GPU which vertex declaration and buffer to use
 			device.VertexDeclaration					= m_VertexDeclaration;
-			device.Vertices[0].SetSource( m_VB, 0, VertexPositionColorTexture.SizeInBytes );
+			device.SetVertexBuffer( m_VB );
 
 			// Effect to render in special cases
 			Material.Effect.Parameters[ "WorldMatrix" ].SetValue( Matrix.Identity );

@@ -63,8 +63,8 @@ namespace LanraZo
 				if (ModelMeshPiece.PrimitiveCount > 0)
 				{
 					oGraphicsDevice.VertexDeclaration = ModelMeshPiece.VertexDeclaration;
-					oGraphicsDevice.Vertices[0].SetSource(ModelMesh.VertexBuffer, ModelMeshPiece.StreamOffset, ModelMeshPiece.VertexStride);
-					oGraphicsDevice.Indices = ModelMesh.IndexBuffer;
+					oGraphicsDevice.SetVertexBuffer(ModelMeshPiece.VertexBuffer);
+					oGraphicsDevice.Indices = ModelMeshPiece.IndexBuffer;
 
 					oGraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, ModelMeshPiece.BaseVertex, 0, ModelMeshPiece.NumVertices, ModelMeshPiece.StartIndex, ModelMeshPiece.PrimitiveCount);
 				}

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -48,7 +47,7 @@ namespace LanraZo
             // sizes are overridden at this point.
             args.GraphicsDeviceInformation.PresentationParameters.BackBufferWidth = 1280;
             args.GraphicsDeviceInformation.PresentationParameters.BackBufferHeight = 720;
-            args.GraphicsDeviceInformation.PresentationParameters.EnableAutoDepthStencil = true;
+            args.GraphicsDeviceInformation.PresentationParameters.DepthStencilFormat = DepthFormat.Depth24;
             // PreserveContents keeps render target contents after switching targets, at some
             // memory and speed cost.
             args.GraphicsDeviceInformation.PresentationParameters.RenderTargetUsage = RenderTargetUsage.PreserveContents;

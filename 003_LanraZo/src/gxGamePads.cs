@@ -24,6 +24,7 @@ namespace LanraZo
             // The array is indexed by (int)PlayerIndex, with One through Four mapping to 0 through
             // 3.
             GamePads = new gxGamePad[4] { new gxGamePad(), new gxGamePad(), new gxGamePad(), new gxGamePad() };
+            KeyboardSettings = settings;
             Singleton = this;
             ClearUsedControllers();
         }
@@ -90,11 +91,13 @@ namespace LanraZo
         /// </summary>
         public void Update()
         {
+            KeyboardState keys = Keyboard.GetState();
+
             #region Used Pad Update
             //poll used game pads
             foreach (PlayerIndex player in UsedGamePads)
             {
-                GamePadState gamePad = GamePad.GetState(player);
+                GamePadState gamePad = GetState(player, keys);
 
                 //update Xbox class
                 GamePads[(int)player].Update(gamePad);
@@ -111,7 +114,7 @@ namespace LanraZo
                 {
                     PlayerIndex player = UnusedGamePads[i];
 
-                    GamePadState gamePad = GamePad.GetState(player);
+                    GamePadState gamePad = GetState(player, keys);
 
                     //update controller
                     GamePads[(int)player].Update(gamePad);
@@ -126,6 +129,70 @@ namespace LanraZo
                 }
             }
             #endregion
+        }
+
+        /// <summary>
+        /// Keys that players One and Two press in place of their pad controls; null reads pads only.
+        /// </summary>
+        gxKeyboardSettings KeyboardSettings;
+
+        static readonly Buttons[] KeyButtons = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Start, Buttons.Back,
+            Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
+
+        /// <summary>
+        /// The pad's state with the mapped keys of players One and Two merged in, the way
+        /// gxGamePadHelper merges them: a held key holds its button, a stick key pushes its stick
+        /// fully, and a pad with keys mapped reads as connected.
+        /// </summary>
+        public GamePadState GetState(PlayerIndex player, KeyboardState keys)
+        {
+            GamePadState state = GamePad.GetState(player);
+            if (KeyboardSettings == null || player > PlayerIndex.Two)
+                return state;
+
+            gxKeyboardSettings s = KeyboardSettings;
+            bool one = (player == PlayerIndex.One);
+            Keys[] keyMap = one
+                ? new Keys[] { s.Player1A, s.Player1B, s.Player1X, s.Player1Y, s.Player1Start, s.Player1Back,
+                    s.Player1LeftButtton, s.Player1RightButtton, s.Player1Up, s.Player1Down, s.Player1Left, s.Player1Right }
+                : new Keys[] { s.Player2A, s.Player2B, s.Player2X, s.Player2Y, s.Player2Start, s.Player2Back,
+                    s.Player2LeftButton, s.Player2RightButton, s.Player2Up, s.Player2Down, s.Player2Left, s.Player2Right };
+
+            Buttons buttons = 0;
+            foreach (Buttons b in new Buttons[] { Buttons.LeftStick, Buttons.RightStick, Buttons.BigButton })
+                if (state.IsButtonDown(b)) buttons |= b;
+            for (int i = 0; i < KeyButtons.Length; i++)
+                if (state.IsButtonDown(KeyButtons[i]) || KeyIsDown(keys, keyMap[i]))
+                    buttons |= KeyButtons[i];
+
+            Vector2 left = state.ThumbSticks.Left + (one
+                ? KeyStick(keys, s.Player1ThumbstickLeftXmin, s.Player1ThumbstickLeftXmax, s.Player1ThumbstickLeftYmin, s.Player1ThumbstickLeftYmax)
+                : KeyStick(keys, s.Player2ThumbstickLeftXmin, s.Player2ThumbstickLeftXmax, s.Player2ThumbstickLeftYmin, s.Player2ThumbstickLeftYmax));
+            Vector2 right = state.ThumbSticks.Right + (one
+                ? KeyStick(keys, s.Player1ThumbstickRightXmin, s.Player1ThumbstickRightXmax, s.Player1ThumbstickRightYmin, s.Player1ThumbstickRightYmax)
+                : KeyStick(keys, s.Player2ThumbstickRightXmin, s.Player2ThumbstickRightXmax, s.Player2ThumbstickRightYmin, s.Player2ThumbstickRightYmax));
+            float leftTrigger = KeyIsDown(keys, one ? s.Player1LeftTrigger : s.Player2LeftTrigger) ? 1.0f : state.Triggers.Left;
+            float rightTrigger = KeyIsDown(keys, one ? s.Player1RightTrigger : s.Player2RightTrigger) ? 1.0f : state.Triggers.Right;
+
+            return new GamePadState(new GamePadThumbSticks(Vector2.Clamp(left, -Vector2.One, Vector2.One), Vector2.Clamp(right, -Vector2.One, Vector2.One)),
+                new GamePadTriggers(leftTrigger, rightTrigger), new GamePadButtons(buttons),
+                new GamePadDPad(Pressed(buttons, Buttons.DPadUp), Pressed(buttons, Buttons.DPadDown), Pressed(buttons, Buttons.DPadLeft), Pressed(buttons, Buttons.DPadRight)));
+        }
+
+        static bool KeyIsDown(KeyboardState keys, Keys key)
+        {
+            return key != Keys.None && keys.IsKeyDown(key);
+        }
+
+        static Vector2 KeyStick(KeyboardState keys, Keys xMin, Keys xMax, Keys yMin, Keys yMax)
+        {
+            return new Vector2((KeyIsDown(keys, xMax) ? 1 : 0) - (KeyIsDown(keys, xMin) ? 1 : 0),
+                (KeyIsDown(keys, yMax) ? 1 : 0) - (KeyIsDown(keys, yMin) ? 1 : 0));
+        }
+
+        static ButtonState Pressed(Buttons buttons, Buttons button)
+        {
+            return (buttons & button) != 0 ? ButtonState.Pressed : ButtonState.Released;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace LanraZo
             if (s_Inst != null) return false;
 
             s_Inst = new gxGraphicsDeviceManager(game);
-            s_Inst.DeviceReset += new EventHandler(OnDeviceResetHandler);
+            s_Inst.DeviceReset += new EventHandler<EventArgs>(OnDeviceResetHandler);
 
             return true;
         }
@@ -46,7 +46,7 @@ namespace LanraZo
         {
             // Removing a new delegate for the same static method removes the one added in Create.
             // This must run before s_Inst is cleared.
-            s_Inst.DeviceReset -= new EventHandler(OnDeviceResetHandler);
+            s_Inst.DeviceReset -= new EventHandler<EventArgs>(OnDeviceResetHandler);
             s_Inst = null;
         }
 

@@ -22,13 +22,13 @@ namespace LanraZo
             m_GraphicsDevice = gd;
             m_iSize = size;
             // Only this constructor sets m_iSize; with the others Count stays 0.
-            m_IB = new IndexBuffer(m_GraphicsDevice, 2 * m_iSize, BufferUsage.WriteOnly, IndexElementSize.SixteenBits);
+            m_IB = new IndexBuffer(m_GraphicsDevice, IndexElementSize.SixteenBits, m_iSize, BufferUsage.WriteOnly);
         }
 
         public gxIndexBuffer(GraphicsDevice gd, ushort[] indices)
         {
             m_GraphicsDevice = gd;
-            m_IB = new IndexBuffer(m_GraphicsDevice, 2 * indices.Length, BufferUsage.WriteOnly, IndexElementSize.SixteenBits);
+            m_IB = new IndexBuffer(m_GraphicsDevice, IndexElementSize.SixteenBits, indices.Length, BufferUsage.WriteOnly);
             m_IB.SetData(indices);
         }
 
@@ -38,7 +38,7 @@ namespace LanraZo
             m_GraphicsDevice = gd;
             // The buffer holds at most iSize indices. If indices is shorter, SetData reading iSize
             // entries will run past it.
-            m_IB = new IndexBuffer(m_GraphicsDevice, 2 * Math.Min(indices.Length, iSize), BufferUsage.WriteOnly, IndexElementSize.SixteenBits);
+            m_IB = new IndexBuffer(m_GraphicsDevice, IndexElementSize.SixteenBits, Math.Min(indices.Length, iSize), BufferUsage.WriteOnly);
             m_IB.SetData(indices, 0, iSize);
         }
         ~gxIndexBuffer()

@@ -20,9 +20,9 @@ namespace LanraZo
             m_GraphicsDevice = gd;            
             m_iSize = size;
 
-            // IndexBuffer takes a size in bytes, so each 32-bit index counts 4. For example, 100
-            // indices take 400 bytes.
-            m_IB = new IndexBuffer(m_GraphicsDevice, 4 * m_iSize, BufferUsage.WriteOnly, IndexElementSize.ThirtyTwoBits);
+            // IndexBuffer takes an index count; each 32-bit index takes 4 bytes, so 100 indices
+            // take 400 bytes. Not WriteOnly, because Lock reads the data back with GetData.
+            m_IB = new IndexBuffer(m_GraphicsDevice, IndexElementSize.ThirtyTwoBits, m_iSize, BufferUsage.None);
         }
 
         public gxIndexBuffer32(GraphicsDevice gd, uint[] indices)
@@ -30,7 +30,7 @@ namespace LanraZo
             m_GraphicsDevice = gd;
             m_iSize = indices.Length;
 
-            m_IB = new IndexBuffer(m_GraphicsDevice, 4 * indices.Length, BufferUsage.WriteOnly, IndexElementSize.ThirtyTwoBits);
+            m_IB = new IndexBuffer(m_GraphicsDevice, IndexElementSize.ThirtyTwoBits, indices.Length, BufferUsage.None);
             m_IB.SetData(indices);
         }
 
@@ -39,7 +39,7 @@ namespace LanraZo
             m_GraphicsDevice = gd;
             m_iSize = Math.Min(indices.Length, iSize);
 
-            m_IB = new IndexBuffer(m_GraphicsDevice, 4 * Math.Min(indices.Length, iSize), BufferUsage.WriteOnly, IndexElementSize.ThirtyTwoBits);
+            m_IB = new IndexBuffer(m_GraphicsDevice, IndexElementSize.ThirtyTwoBits, Math.Min(indices.Length, iSize), BufferUsage.None);
             m_IB.SetData(indices, 0, iSize);
         }
 

@@ -76,8 +76,8 @@ namespace LanraZo
 			if (ModelMeshPiece.PrimitiveCount > 0)
 			{
 				oGraphicsDevice.VertexDeclaration = ModelMeshPiece.VertexDeclaration;
-				oGraphicsDevice.Vertices[0].SetSource(ModelMesh.VertexBuffer, ModelMeshPiece.StreamOffset, ModelMeshPiece.VertexStride);
-				oGraphicsDevice.Indices = ModelMesh.IndexBuffer;
+				oGraphicsDevice.SetVertexBuffer(ModelMeshPiece.VertexBuffer);
+				oGraphicsDevice.Indices = ModelMeshPiece.IndexBuffer;
 
 				Material.Begin();
 				for (int pass = 0; pass < Material.Effect.CurrentTechnique.Passes.Count; pass++)
@@ -87,8 +87,8 @@ namespace LanraZo
 					if (ModelMeshPiece.PrimitiveCount > 0)
 					{
 						oGraphicsDevice.VertexDeclaration = ModelMeshPiece.VertexDeclaration;
-						oGraphicsDevice.Vertices[0].SetSource(ModelMesh.VertexBuffer, ModelMeshPiece.StreamOffset, ModelMeshPiece.VertexStride);
-						oGraphicsDevice.Indices = ModelMesh.IndexBuffer;
+						oGraphicsDevice.SetVertexBuffer(ModelMeshPiece.VertexBuffer);
+						oGraphicsDevice.Indices = ModelMeshPiece.IndexBuffer;
 						// Triangle list, so PrimitiveCount triangles read 3 × PrimitiveCount
 						// indices from StartIndex; 100 triangles read 300 indices. BaseVertex is
 						// added to each index.

@@ -46,10 +46,10 @@ namespace LanraZo
             public static int SizeInBytes = (3 + 1) * 4;
             public static VertexElement[] VertexElements = new VertexElement[]
                     {
-                        new VertexElement(0, 0, VertexElementFormat.Vector3, 
-                                        VertexElementMethod.Default, VertexElementUsage.Position, 0),
-                        new VertexElement(0, sizeof(float) * 3, VertexElementFormat.Color, 
-                                        VertexElementMethod.Default, VertexElementUsage.Color, 0),
+                        new VertexElement(0, VertexElementFormat.Vector3, 
+                                        VertexElementUsage.Position, 0),
+                        new VertexElement(sizeof(float) * 3, VertexElementFormat.Color, 
+                                        VertexElementUsage.Color, 0),
                     };
         }
     
@@ -59,7 +59,7 @@ namespace LanraZo
             m_Effect = effect;
             m_GraphicsDevice = gd;
             m_VertexArray = new Vertex[m_iSize];
-            m_VertexDecl = new VertexDeclaration(gd, Vertex.VertexElements);
+            m_VertexDecl = new VertexDeclaration(Vertex.VertexElements);
         }
 
         public void Begin()
@@ -168,7 +168,7 @@ namespace LanraZo
         public LineBatch(GraphicsDevice graphicsDevice, float alpha)
         {
             this.graphicsDevice = graphicsDevice;
-            basicEffect = new BasicEffect(graphicsDevice, null);
+            basicEffect = new BasicEffect(graphicsDevice);
 
             basicEffect.VertexColorEnabled = true;
 
@@ -179,7 +179,7 @@ namespace LanraZo
             basicEffect.Projection = Matrix.CreateOrthographicOffCenter(0, graphicsDevice.Viewport.Width, graphicsDevice.Viewport.Height, 0, 0, -1);
             basicEffect.View = Matrix.Identity;
             basicEffect.World = Matrix.Identity;
-            vertexDeclaration = new VertexDeclaration(graphicsDevice, VertexPositionColor.VertexElements);
+            vertexDeclaration = VertexPositionColor.VertexDeclaration;
         }
 
         public void Begin()
@@ -219,7 +219,6 @@ namespace LanraZo
             if (points.Count > 0)
             {
                 graphicsDevice.VertexDeclaration = vertexDeclaration;
-                graphicsDevice.RenderState.FillMode = FillMode.Solid;
 
                 basicEffect.Begin();
 

@@ -98,10 +98,10 @@ namespace LanraZo
 			// add in our waveBanks
 			foreach (string s in strWaveBanks)
 			{
-				// Banks whose name contains "Streaming" are opened as streaming banks; every other
-				// bank is loaded into memory.
+				// Banks whose name contains "Streaming" were streaming banks; DesktopGL cannot play
+				// streamed cues, so they are loaded into memory like every other bank.
 				if ( s.Contains( "Streaming" ) )
-					wavebank.Add( new WaveBank( engine, s, 0, 4 ) );
+					wavebank.Add( new WaveBank( engine, s ) );
 				else
 					wavebank.Add( new WaveBank( engine, s ) );
 			}

@@ -28,6 +28,9 @@ namespace LanraZo
         /// </summary>
         public void Load(string filename)
         {
+            // Content paths are built with backslashes; this machine separates folders with /.
+            filename = filename.Replace('\\', '/');
+
             // Validate file exists
             if (false == File.Exists(filename))
             {

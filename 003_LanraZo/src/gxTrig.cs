@@ -190,7 +190,7 @@ namespace LanraZo
                 return Vector2.UnitX;
         }
 
-        public static Vector3 SafeNormalize(Vector3 v)
+        public static Vector3 SafeNormalize(this Vector3 v)
         {
             if (v.LengthSquared() > 0)
                 return Vector3.Normalize(v);

@@ -56,9 +56,9 @@ namespace LanraZo
             if (Material != null)
             {
                 Material.Begin();
-                for (int i = 0; i < Material.Effect.Techniques[0].Passes.Count; i++)
+                for (int i = 0; i < Material.Effect.CurrentTechnique.Passes.Count; i++)
                 {
-                    Material.Effect.Techniques[0].Passes[i].Begin();
+                    Material.Effect.CurrentTechnique.Passes[i].Begin();
 
                     {
                         foreach (ModelMesh mesh in Model.Meshes)
@@ -68,8 +68,8 @@ namespace LanraZo
                                 if (meshpart.PrimitiveCount > 0)
                                 {
                                     dev.VertexDeclaration = meshpart.VertexDeclaration;
-                                    dev.Vertices[0].SetSource(mesh.VertexBuffer, meshpart.StreamOffset, meshpart.VertexStride);
-                                    dev.Indices = mesh.IndexBuffer;
+                                    dev.SetVertexBuffer(meshpart.VertexBuffer);
+                                    dev.Indices = meshpart.IndexBuffer;
 
                                     // Draws the whole mesh once per particle. Scale comes from
                                     // User1.W and position from the vertex, and CommitChanges
@@ -89,7 +89,7 @@ namespace LanraZo
                         }
                     }
 
-                    Material.Effect.Techniques[0].Passes[i].End();
+                    Material.Effect.CurrentTechnique.Passes[i].End();
                 }
 
                 Material.End();

@@ -12,7 +12,7 @@ namespace LanraZo
         }
 
         /// <summary>
-        /// Draws one point sprite per vertex, so the vertex count equals the particle count.
+        /// Draws one point per vertex, so the vertex count equals the particle count.
         /// </summary>
         public override void Render()
         {
@@ -24,9 +24,8 @@ namespace LanraZo
             {
                 Material.Begin();
 
-                // If you don't use this flag, this renderer doesn't work at all!!!
-                dev.RenderState.PointSpriteEnable = true;
-
+                // MonoGame has no point sprites (no PointSpriteEnable): PointList draws one pixel
+                // per vertex.
                 for (int i = 0; i < Material.Effect.Techniques[0].Passes.Count; i++)
                 {
                     Material.Effect.Techniques[0].Passes[i].Begin();
@@ -37,10 +36,6 @@ namespace LanraZo
 
                     Material.Effect.Techniques[0].Passes[i].End();
                 }
-
-                // Point sprites are switched back off so later draws that share the device do not
-                // come out as points.
-                dev.RenderState.PointSpriteEnable = false;
 
                 Material.End();
             }

@@ -168,10 +168,10 @@ namespace LanraZo
         /// </summary>
         public static readonly VertexElement[] VertexElements = new VertexElement[]
 			{
-				new VertexElement(	0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0 ),
-				new VertexElement(	0, 12, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0 ),
-				new VertexElement(	0, 16, VertexElementFormat.Vector4, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0 ),
-				new VertexElement(	0, 32, VertexElementFormat.Vector4, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 1 )
+				new VertexElement(	0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0 ),
+				new VertexElement(	12, VertexElementFormat.Color, VertexElementUsage.Color, 0 ),
+				new VertexElement(	16, VertexElementFormat.Vector4, VertexElementUsage.TextureCoordinate, 0 ),
+				new VertexElement(	32, VertexElementFormat.Vector4, VertexElementUsage.TextureCoordinate, 1 )
 			};
     }
 

@@ -60,8 +60,8 @@ namespace LanraZo
 
                 Vector3 p1 = pos + (-TransRight + TransUp) * dirscale.W;
                 Vector3 p2 = pos + (-TransRight - TransUp) * dirscale.W;
-                Vector3 p3 = pos + (+TransRight + TransUp) * dirscale.W;
-                Vector3 p4 = pos + (+TransRight - TransUp) * dirscale.W;
+                Vector3 p3 = pos + (TransRight + TransUp) * dirscale.W;
+                Vector3 p4 = pos + (TransRight - TransUp) * dirscale.W;
 
                 // iNumParticles counts vertices here, not particles, so this compares a vertex
                 // index with the particle capacity.
@@ -87,8 +87,8 @@ namespace LanraZo
                 // Just submit a standard Quad (DEFAULT BEHAVIOR)
                 Vector3 p1 = pos + (-HalfViewRight + HalfViewUp) * dirscale.W;
                 Vector3 p2 = pos + (-HalfViewRight - HalfViewUp) * dirscale.W;
-                Vector3 p3 = pos + (+HalfViewRight + HalfViewUp) * dirscale.W;
-                Vector3 p4 = pos + (+HalfViewRight - HalfViewUp) * dirscale.W;
+                Vector3 p3 = pos + (HalfViewRight + HalfViewUp) * dirscale.W;
+                Vector3 p4 = pos + (HalfViewRight - HalfViewUp) * dirscale.W;
 
                 if ((iNumParticles + 1) > MaxParticles)
                 {

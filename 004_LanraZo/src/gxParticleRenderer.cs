@@ -33,7 +33,7 @@ namespace LanraZo
       // The graphics device must exist before any renderer is constructed.
       GraphicsDevice GraphicsDevice = gxGraphicsDeviceManager.GetSingleton().GraphicsDevice;
 
-      m_VertexDeclaration = new VertexDeclaration(GraphicsDevice, gxParticleVertex.VertexElements);
+      m_VertexDeclaration = new VertexDeclaration(gxParticleVertex.VertexElements);
 
       gxParticleManager.Singleton().AddRenderer(this);
     }

@@ -12,7 +12,10 @@ namespace LanraZo.UI
         public enum CalledFromType
         {
             Game,
-            RenderComponent
+            Main = Game,
+            RenderComponent,
+            UI = RenderComponent,
+            FreeDraw
         };
 
         public CalledFromType CalledFrom;

@@ -131,9 +131,7 @@ namespace LanraZo.UI
 			{
 				context.SetBlendMode(BlendMode);
 				if (validSrcRect == true) {
-					// Wrap addressing on sampler 0 is set whenever a source rectangle is used, and
-					// stays set for later draws.
-					Texture.GraphicsDevice.SamplerStates[0].AddressU = Microsoft.Xna.Framework.Graphics.TextureAddressMode.Wrap;
+					// No wrap addressing here: MonoGame throws when a default sampler state is changed.
 					context.SpriteBatch.Draw(Texture, Rectangle, srcRectangle, DrawColor.Current, Rotation, Origin, SpriteEffects, 0);
 				}
 				else {

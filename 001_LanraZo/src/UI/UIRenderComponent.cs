@@ -19,7 +19,7 @@ namespace LanraZo.UI
 		{
 			base.Initialize();
 			// The sprite batch is tied to the device, so it is rebuilt after every device reset.
-			GraphicsDevice.DeviceReset += new EventHandler(GraphicsDevice_DeviceReset);
+			GraphicsDevice.DeviceReset += new EventHandler<EventArgs>(GraphicsDevice_DeviceReset);
 		}
 
 		private void GraphicsDevice_DeviceReset(object sender, EventArgs e)

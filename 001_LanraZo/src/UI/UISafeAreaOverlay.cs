@@ -69,7 +69,7 @@ namespace LanraZo.UI
             // Draw our regions on to the screen
             Color regionColor = new Color(Color.Red, 0.125f);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
             spriteBatch.Draw(dummyTexture, leftRegion, regionColor);
             spriteBatch.Draw(dummyTexture, rightRegion, regionColor);

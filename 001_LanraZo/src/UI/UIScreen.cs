@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using LanraZo.Audio;
-
 namespace LanraZo.UI
 {
     /// <summary>

@@ -83,7 +83,7 @@ namespace CatVsDog
                     strPoints = string.Format("{0}", fp.Points);
                 }
 
-                Microsoft.Xna.Framework.Graphics.Color c = Microsoft.Xna.Framework.Graphics.Color.Black;
+                Microsoft.Xna.Framework.Color c = Microsoft.Xna.Framework.Color.Black;
                 // Alpha follows the remaining life; Life starts at 1.0, so a number is fully
                 // opaque only at creation.
                 if (fp.Life < 1.0f)
