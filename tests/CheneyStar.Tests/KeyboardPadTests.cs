@@ -5,8 +5,17 @@ using Xunit;
 
 namespace CheneyStar.Tests
 {
-    public class KeyboardPadTests
+    public class KeyboardPadTests : System.IDisposable
     {
+        // Building pads makes them the singleton that screens read; the game's own pads come back
+        // after each test.
+        readonly gxGamePads gamePads = gxGamePads.Singleton;
+
+        public void Dispose()
+        {
+            gxGamePads.Singleton = gamePads;
+        }
+
         [Fact]
         public void MappedKeyPressesThenHoldsItsButtonAndClaimsThePad()
         {
