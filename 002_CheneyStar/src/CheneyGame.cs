@@ -42,6 +42,9 @@ namespace CheneyStar
             this.Components.Add(new PostProcessComponent(this));
             this.Components.Add(new UIRenderComponent(this));
             this.Components.Add(new VoiceOfCheneyStar(this));
+#if DEBUG
+            this.Components.Add(new DebugCheneyStar(this));
+#endif
 
             // Set last so Singleton only exposes the instance once its components are added.
             theGame = this;

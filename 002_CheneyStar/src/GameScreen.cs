@@ -140,6 +140,10 @@ namespace CheneyStar
 
 			if (LocalGamePad.StartPressed || Guide.IsVisible)
 				Attach(new InGameMenu(this));
+#if DEBUG
+			else if (LocalGamePad.BackPressed)
+				Attach(new DebugGameMenu(this));
+#endif
 
 			base.OnUpdate(elapsedTime);
 		}

@@ -141,6 +141,12 @@ namespace CheneyStar
             {
                 LanraZo.UI.UIScreenStack.Singleton.SetScreen(new TitleScreen());
             }
+#if DEBUG
+            else if (LocalGamePad.BackPressed)
+            {
+                LanraZo.UI.UIScreenStack.Singleton.SetScreen(new DebugSFXScreen());
+            }
+#endif
             else if (Guide.IsTrialMode && ExtraButton2Pressed)
             {
                 // This is pushed rather than set, so closing the buy screen goes back to this
