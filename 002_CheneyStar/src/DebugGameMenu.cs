@@ -204,7 +204,7 @@ namespace CheneyStar
                 Exit();
             }
             else if (LocalGamePad.UpPressed ||
-                    (LocalGamePad.LeftThumbStickPressed && LocalGamePad.ThumbSticks.Left.Amount.Y < -0.5f))
+                    (LocalGamePad.LeftThumbStickPressed && LocalGamePad.ThumbSticks.Left.Amount.Y > 0.5f))
             {
                 // Selection stops at both ends; it does not wrap.
                 if (iSelected > 0)
@@ -215,7 +215,7 @@ namespace CheneyStar
                 }
             }
             else if (LocalGamePad.DownPressed ||
-                    (LocalGamePad.LeftThumbStickPressed && LocalGamePad.ThumbSticks.Left.Amount.Y > 0.5f))
+                    (LocalGamePad.LeftThumbStickPressed && LocalGamePad.ThumbSticks.Left.Amount.Y < -0.5f))
             {
                 if (iSelected < OptionsList.Count - 1)
                 {
