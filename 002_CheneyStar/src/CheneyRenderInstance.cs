@@ -24,10 +24,10 @@ namespace CheneyStar
 
 		public override void Submit(gxView view)
 		{
-			Vector3 vScale;
-			Quaternion qRotation;
-			Vector3 vPosition;
-			CheneySceneInstance.WorldMatrix.Decompose(out vScale, out qRotation, out vPosition);
+			// Read straight from the matrix: MonoGame's Decompose throws on the NaN rotation the
+			// bonus stage gives while the boss sits on the camera's up axis (XNA drew nothing).
+			Vector3 vScale = new Vector3(CheneySceneInstance.WorldMatrix.Right.Length());
+			Vector3 vPosition = CheneySceneInstance.WorldMatrix.Translation;
 
 			// Every layer uses the screen rotation of the scene's forward direction, except the
 			// heart, which uses its own spin angle.
