@@ -69,8 +69,8 @@ namespace CheneyStar.Tests
             }, 90);
 
             Assert.IsType<TitleScreen>(game.Top);
-            Assert.True(seen[0] <= Stage.GRINGOS);
-            Assert.Equal(Enum.GetValues<Stage>().SkipWhile(s => s != seen[0]), seen);
+            // START and READY each last one update; every stage from the first wave on is seen in order.
+            Assert.Equal(Enum.GetValues<Stage>().SkipWhile(s => s != Stage.GRINGOS), seen.SkipWhile(s => s != Stage.GRINGOS));
             int score = (int)Field("Score").GetValue(fentaro);
             Assert.True(score > 0);
             Assert.Equal(score.ToString("D08"), ((UIText)Field("ScoreText").GetValue(fentaro)).Text);
