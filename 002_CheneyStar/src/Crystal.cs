@@ -92,9 +92,9 @@ namespace CheneyStar
         protected override void OnCollision( gxCollisionResults result )
         {
             GameActor collider = result.CollisionInfo2.Collider.User as GameActor;
-            // Collision responses with ships are skipped here; every other collider gets the base
-            // handling.
-            if( collider == null || collider.ActorType != ActorType.Ship )
+            // Collision responses with ships other than the player are skipped here; every other
+            // collider gets the base handling.
+            if( collider == null || collider.ActorType != ActorType.Ship || collider is PlayerShip )
             {
                 base.OnCollision( result );
             }
