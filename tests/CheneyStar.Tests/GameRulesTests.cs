@@ -1,0 +1,73 @@
+using System.Linq;
+using Xunit;
+
+namespace CheneyStar.Tests
+{
+    /// <summary>
+    /// Level files and scoring rules; in the game collection for its content root and sound bank.
+    /// </summary>
+    [Collection("Game")]
+    public class GameRulesTests
+    {
+        public GameRulesTests(GameFixture game)
+        {
+        }
+
+        [Fact]
+        public void EveryLevelFileReadsItsOwnWorldAndKeepsDefaultsForWhatItOmits()
+        {
+            // A missing file reads as the defaults (Gemini VII) without an error, so each of the nine must name its own world.
+            GameLevelData[] levels = Enumerable.Range(1, 9).Select(n => GameLevelData.CreateFromFile("Data/Levels/Level" + n)).ToArray();
+            Assert.Equal(9, levels.Select(l => l.WorldName).Distinct().Count());
+            Assert.All(levels, l => Assert.Contains(l.POI, new[] { "", "SpaceRock", "MiniSpaceRock", "SpaceStation", "Nebula" }));
+
+            GameLevelData level = GameLevelData.CreateFromFile(@"Data\Levels\Level3");
+            Assert.Equal("Dead Belt", level.WorldName);
+            Assert.Equal(60, level.MaxAsteroids);
+            Assert.False(level.PlanetCentered);
+            Assert.Equal(6, level.POICount);
+            Assert.Equal(150f, level.POIScaleMax);
+            Assert.Equal("", level.DistancePOI);
+            Assert.Equal(20, level.MaxSpaceRocks);
+        }
+
+        [Fact]
+        public void ChainsAddTenPerLinkUntilThreeSecondsPassAndEveryTwentyThousandGivesALifeUpToFive()
+        {
+            GameData data = new GameData();
+            data.NewGame();
+            data.AddChainPoints(100);
+            data.AddChainPoints(100);
+            data.AddChainPoints(100);
+            Assert.Equal(330, data.Score);
+            data.UpdateGameData(3.1f);
+            data.AddChainPoints(100);
+            Assert.Equal(430, data.Score);
+
+            data.AddPoints(19569);
+            Assert.Equal(3, data.NumLives);
+            data.AddPoints(1);
+            Assert.Equal(4, data.NumLives);
+            // One life per award, the rest of a big award waits for the next one.
+            data.AddPoints(45000);
+            Assert.Equal(5, data.NumLives);
+            data.AddPoints(0);
+            Assert.Equal(5, data.NumLives);
+            Assert.Equal(5000, data.ExtraLifeScore);
+        }
+
+        [Fact]
+        public void CrystalsBankUpToTwentyBombsAndAnEmptyBankLaunchesNone()
+        {
+            GameData data = new GameData();
+            Assert.False(data.AddBomb(-1));
+            Assert.Equal(0, data.NumBombs);
+            for (int i = 0; i < 20; i++)
+                Assert.True(data.AddBomb(1));
+            Assert.False(data.AddBomb(1));
+            Assert.Equal(20, data.NumBombs);
+            Assert.True(data.AddBomb(-1));
+            Assert.Equal(19, data.NumBombs);
+        }
+    }
+}

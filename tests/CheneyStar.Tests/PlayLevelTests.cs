@@ -1,0 +1,123 @@
+using System.Linq;
+using LanraZo;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace CheneyStar.Tests
+{
+    [Collection("Game")]
+    public class PlayLevelTests
+    {
+        readonly GameFixture game;
+
+        public PlayLevelTests(GameFixture game)
+        {
+            this.game = game;
+        }
+
+        GameFSM Fsm { get { return GameFSM.Singleton; } }
+
+        void PlayFromMainMenu()
+        {
+            game.ToMainMenu();
+            game.Press(Keys.Z);
+            game.RunUntil(() => Fsm.State is GameState_Play, 30);
+        }
+
+        void Surrender()
+        {
+            game.Press(Keys.Enter);
+            game.Press(Keys.Down);
+            game.Press(Keys.Z);
+            game.RunUntil(() => game.Top is MainMenuScreen);
+        }
+
+        [Fact]
+        public void PlayFromTheMenuBombsTheBossDeadAndWarpsToTheNextLevel()
+        {
+            PlayFromMainMenu();
+            GameData data = Fsm.GameData;
+            Assert.IsType<GameScreen>(game.Top);
+            Assert.Equal(0, data.Difficulty);
+
+            // The boss builds itself as in Nightmare mode; the player banks bombs and launches them with B.
+            CheneyStar boss = Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single();
+            data.CheneyAutoComplete = true;
+            game.RunUntil(() => boss.Operational && !boss.IsGodMode);
+            Assert.Equal(CheneyStar.PiecesForCompletion, data.CheneyPieces);
+            game.RunUntil(() =>
+            {
+                data.PlayerGodMode = true;
+                data.AddBomb(1);
+                game.Press(Keys.X);
+                return boss.IsDead;
+            }, 60);
+            Assert.Equal(0, data.CheneyPieces);
+
+            // Boss death → EndPlay → EndLevel (warp out, PostProcessComponent's fade) → next level.
+            game.RunUntil(() => Fsm.State is GameState_EndLevel, 30);
+            Assert.True(data.Score >= boss.Points);
+            game.RunUntil(() => Fsm.State is GameState_StartLevel, 30);
+            Assert.Equal(1, data.Difficulty);
+            Assert.NotSame(boss, Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single());
+
+            Surrender();
+        }
+
+        [Fact]
+        public void InvasionCapsFollowLevelAndDifficultyCrystalsBankBombsAndTheBossTakesThirteenPieces()
+        {
+            PlayFromMainMenu();
+            GameData data = Fsm.GameData;
+
+            // The first tick of play enters invasion level 0: Easy keeps the table row.
+            Assert.Equal(0, data.InvasionLevel);
+            Assert.Equal(6, data.MaxHarvesters);
+            Assert.Equal(0, data.MaxInterceptors);
+            // Level 9 on Easy, Normal, Hard, Impossible.
+            int[] maxHarvesters = { 25, 27, 29, 31 }, maxEvents = { 1, 1, 2, 2 }, advancedAI = { 0, 30, 37, 45 };
+            for (int difficulty = 0; difficulty < 4; difficulty++)
+            {
+                data.Difficulty = difficulty;
+                data.InvasionLevel = 8;
+                data.InvasionTimer = 0;
+                game.Frames(1);
+                Assert.Equal(9, data.InvasionLevel);
+                Assert.Equal(maxHarvesters[difficulty], data.MaxHarvesters);
+                Assert.Equal(5, data.MaxInterceptors);
+                Assert.Equal(maxEvents[difficulty], data.MaxGameEvents);
+                Assert.Equal(advancedAI[difficulty], data.HarvesterAdvancedAIChance);
+            }
+
+            // A crystal the ship flies over banks a bomb, and B launches it.
+            data.PlayerGodMode = true;
+            PlayerShip ship = (PlayerShip)Fsm.GameWorld.Player;
+            Crystal[] loose = Fsm.GameWorld.ActorList.OfType<Crystal>().ToArray();
+            Fsm.GameWorld.ActorList.OfType<Asteroid>().First().ReleaseCrystal();
+            Crystal crystal = Fsm.GameWorld.ActorList.OfType<Crystal>().Except(loose).Single();
+            game.RunUntil(() =>
+            {
+                crystal.Transform.Position = ship.Transform.Position;
+                game.Frames(1);
+                return crystal.IsDestroyed;
+            }, 1);
+            Assert.Equal(1, data.NumBombs);
+            game.Press(Keys.X);
+            Assert.Equal(0, data.NumBombs);
+            Assert.Single(Fsm.GameWorld.ActorList.OfType<Bomb>());
+
+            // Pieces past thirteen are not added, and completion is announced once.
+            CheneyStar boss = Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single();
+            int completed = 0;
+            gxEventHandler onCompleted = e => completed++;
+            gxEventSystem.RegisterEvent("CheneyCompleted", onCompleted);
+            for (int i = 0; i < 15; i++)
+                boss.CompletePiece();
+            gxEventSystem.UnregisterEvent("CheneyCompleted", onCompleted);
+            Assert.Equal(CheneyStar.PiecesForCompletion, data.CheneyPieces);
+            Assert.Equal(1, completed);
+
+            Surrender();
+        }
+    }
+}
