@@ -29,6 +29,10 @@ namespace CheneyStar.Tests
             Assert.Equal(150f, level.POIScaleMax);
             Assert.Equal("", level.DistancePOI);
             Assert.Equal(20, level.MaxSpaceRocks);
+
+            // Levels come in a shuffled order, each of the nine once before the next shuffle.
+            GameFSM.Singleton.LevelPlayList.Clear();
+            Assert.Equal(Enumerable.Range(1, 9), Enumerable.Range(0, 9).Select(i => GameFSM.Singleton.GetNextLevel()).OrderBy(n => n));
         }
 
         [Fact]
