@@ -40,9 +40,12 @@ namespace CheneyStar.Tests
             Assert.IsType<GameScreen>(game.Top);
             Assert.Equal(0, data.Difficulty);
 
-            // The boss builds itself as in Nightmare mode; the player banks bombs and launches them with B.
+            // The boss builds itself as in Nightmare mode, then stays put and only taunts (so it cannot end the
+            // game first); the player banks bombs and launches them with B.
             CheneyStar boss = Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single();
             data.CheneyAutoComplete = true;
+            data.CheneyMoves = false;
+            data.CheneyAIMode = (int)CheneyAIMode.Midnight;
             game.RunUntil(() => boss.Operational && !boss.IsGodMode);
             Assert.Equal(CheneyStar.PiecesForCompletion, data.CheneyPieces);
             game.RunUntil(() =>
@@ -69,6 +72,7 @@ namespace CheneyStar.Tests
         {
             PlayFromMainMenu();
             GameData data = Fsm.GameData;
+            data.PlayerGodMode = true;
 
             // The first tick of play enters invasion level 0: Easy keeps the table row.
             Assert.Equal(0, data.InvasionLevel);
@@ -90,7 +94,6 @@ namespace CheneyStar.Tests
             }
 
             // A crystal the ship flies over banks a bomb, and B launches it.
-            data.PlayerGodMode = true;
             PlayerShip ship = (PlayerShip)Fsm.GameWorld.Player;
             Crystal[] loose = Fsm.GameWorld.ActorList.OfType<Crystal>().ToArray();
             Fsm.GameWorld.ActorList.OfType<Asteroid>().First().ReleaseCrystal();
