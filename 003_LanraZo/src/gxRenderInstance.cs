@@ -49,11 +49,10 @@ namespace LanraZo
 				Sprite.SubmitOriented( SpriteSceneInstance.WorldMatrix, Microsoft.Xna.Framework.Vector3.Zero, 1.0f, SpriteSceneInstance.Color );
 			else
 			{
-				Microsoft.Xna.Framework.Vector3 scale;
-				Microsoft.Xna.Framework.Quaternion rotation;
-				Microsoft.Xna.Framework.Vector3 translation;
-
-				SpriteSceneInstance.WorldMatrix.Decompose( out scale, out rotation, out translation );
+				// Read straight from the matrix: MonoGame's Decompose throws on a NaN rotation, such
+				// as one built facing along the camera's up axis (XNA drew nothing).
+				Microsoft.Xna.Framework.Vector3 scale = new Microsoft.Xna.Framework.Vector3( SpriteSceneInstance.WorldMatrix.Right.Length() );
+				Microsoft.Xna.Framework.Vector3 translation = SpriteSceneInstance.WorldMatrix.Translation;
 
 				// Only scale.X is used, so non-uniform scale on the world matrix is ignored.
 				Sprite.Submit( view.InverseViewMatrix, translation, scale.X, SpriteSceneInstance.ZRotation, SpriteSceneInstance.Alignment, SpriteSceneInstance.Color );

@@ -30,7 +30,10 @@ namespace CheneyStar.Tests
         public void BoughtFromExtrasTheMiniGamePlaysEveryStageUntilCheneyCatchesHerAndReturnsToTheTitle()
         {
             game.ToMainMenu();
-            GameFSM.Singleton.GameData.SaveData.TotalPoints += 140000;
+            GameSaveData data = GameFSM.Singleton.GameData.SaveData;
+            data.IsUnlocked((int)GameSaveData.Unlock.UNLOCK_FENTARO);
+            data.Unlocks[(int)GameSaveData.Unlock.UNLOCK_FENTARO] = false;
+            data.TotalPoints += 140000;
             game.Press(Keys.Down);
             game.Press(Keys.Down);
             game.Press(Keys.Z);
