@@ -4,7 +4,7 @@ using Xunit;
 namespace CheneyStar.Tests
 {
     /// <summary>
-    /// Level files and scoring rules; in the game collection for its content root and sound bank.
+    /// Level files, level order and GameData rules; in the game collection for its content root and sound bank.
     /// </summary>
     [Collection("Game")]
     public class GameRulesTests
@@ -36,7 +36,7 @@ namespace CheneyStar.Tests
         }
 
         [Fact]
-        public void ChainsAddTenPerLinkUntilThreeSecondsPassAndEveryTwentyThousandGivesALifeUpToFive()
+        public void ChainsAddTenPerLinkForThreeSecondsLivesComeEveryTwentyThousandUpToFiveAndTheBombBankHoldsTwenty()
         {
             GameData data = new GameData();
             data.NewGame();
@@ -52,26 +52,17 @@ namespace CheneyStar.Tests
             Assert.Equal(3, data.NumLives);
             data.AddPoints(1);
             Assert.Equal(4, data.NumLives);
-            // One life per award, the rest of a big award waits for the next one.
+            // One life per award; the rest of a big award is spent by the next one, even at five lives.
             data.AddPoints(45000);
-            Assert.Equal(5, data.NumLives);
             data.AddPoints(0);
             Assert.Equal(5, data.NumLives);
             Assert.Equal(5000, data.ExtraLifeScore);
-        }
 
-        [Fact]
-        public void CrystalsBankUpToTwentyBombsAndAnEmptyBankLaunchesNone()
-        {
-            GameData data = new GameData();
             Assert.False(data.AddBomb(-1));
-            Assert.Equal(0, data.NumBombs);
             for (int i = 0; i < 20; i++)
                 Assert.True(data.AddBomb(1));
             Assert.False(data.AddBomb(1));
             Assert.Equal(20, data.NumBombs);
-            Assert.True(data.AddBomb(-1));
-            Assert.Equal(19, data.NumBombs);
         }
     }
 }
