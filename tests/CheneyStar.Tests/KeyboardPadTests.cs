@@ -5,8 +5,18 @@ using Xunit;
 
 namespace CheneyStar.Tests
 {
-    public class KeyboardPadTests
+    // A new gxGamePads takes over gxGamePads.Singleton, which the game's screens read: run one at a time with
+    // the game's tests and give the game its pads back.
+    [Collection("Game")]
+    public class KeyboardPadTests : System.IDisposable
     {
+        readonly gxGamePads gamePads = gxGamePads.Singleton;
+
+        public void Dispose()
+        {
+            gxGamePads.Singleton = gamePads;
+        }
+
         [Fact]
         public void MappedKeyPressesThenHoldsItsButtonAndClaimsThePad()
         {
