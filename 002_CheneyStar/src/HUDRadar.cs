@@ -130,6 +130,8 @@ namespace CheneyStar
 
 
                 gxGlobalEffect.Singleton.GlobalEffect.Parameters["ProjectionMatrix"].SetValue(proj);
+                // MonoGame shares no parameters between effects, so the radar effect gets its own copy.
+                Effect.Parameters["ProjectionMatrix"].SetValue(proj);
 
                 Effect.Parameters["Alpha"].SetValue(DrawColor.Current.A / 255.0f);
 
