@@ -20,25 +20,10 @@ namespace CheneyStar.Tests
             this.game = game;
         }
 
-        void EnterLevel()
-        {
-            game.ToMainMenu();
-            game.Press(Keys.Z);
-            game.RunUntil(() => GameFSM.Singleton.State is GameState_Play);
-        }
-
-        void Surrender()
-        {
-            game.Press(Keys.Enter);
-            game.Press(Keys.Down);
-            game.Press(Keys.Z);
-            game.RunUntil(() => game.Top is MainMenuScreen);
-        }
-
         [Fact]
         public void BackInALevelOpensTheCheatMenuWhoseStickPicksFullBombs()
         {
-            EnterLevel();
+            game.PlayFromMainMenu();
             Assert.NotEqual(20, GameFSM.Singleton.GameData.NumBombs);
 
             game.Press(Keys.Escape);
@@ -53,7 +38,7 @@ namespace CheneyStar.Tests
             Assert.Equal(20, GameFSM.Singleton.GameData.NumBombs);
             Assert.Empty(game.Top.Children.OfType<DebugGameMenu>());
             Assert.False(GameFSM.Singleton.Paused);
-            Surrender();
+            game.Surrender();
         }
 
         [Fact]
@@ -82,13 +67,13 @@ namespace CheneyStar.Tests
             FieldInfo player = typeof(DebugCheneyStar).GetField("player", BindingFlags.Instance | BindingFlags.NonPublic);
             FieldInfo boss = typeof(DebugCheneyStar).GetField("cheneyStar", BindingFlags.Instance | BindingFlags.NonPublic);
 
-            EnterLevel();
+            game.PlayFromMainMenu();
             // Frames draw every block of the overlay: state, player, boss, view and counts.
             game.Frames(30);
             Assert.NotNull(player.GetValue(overlay));
             Assert.NotNull(boss.GetValue(overlay));
 
-            Surrender();
+            game.Surrender();
             Assert.Null(player.GetValue(overlay));
         }
     }

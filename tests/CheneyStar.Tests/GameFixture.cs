@@ -86,6 +86,27 @@ namespace CheneyStar.Tests
                 RunUntil(() => { Press(Keys.Z); return Top is MainMenuScreen; });
         }
 
+        /// <summary>
+        /// From anywhere in the front end to a level in play: main menu, then PLAY.
+        /// </summary>
+        public void PlayFromMainMenu()
+        {
+            ToMainMenu();
+            Press(Keys.Z);
+            RunUntil(() => GameFSM.Singleton.State is GameState_Play, 30);
+        }
+
+        /// <summary>
+        /// Start pauses, SURRENDER leads back to the main menu.
+        /// </summary>
+        public void Surrender()
+        {
+            Press(Keys.Enter);
+            Press(Keys.Down);
+            Press(Keys.Z);
+            RunUntil(() => Top is MainMenuScreen);
+        }
+
         public void Dispose()
         {
             if (Directory.Exists(SaveRoot))

@@ -17,25 +17,10 @@ namespace CheneyStar.Tests
 
         GameFSM Fsm { get { return GameFSM.Singleton; } }
 
-        void PlayFromMainMenu()
-        {
-            game.ToMainMenu();
-            game.Press(Keys.Z);
-            game.RunUntil(() => Fsm.State is GameState_Play, 30);
-        }
-
-        void Surrender()
-        {
-            game.Press(Keys.Enter);
-            game.Press(Keys.Down);
-            game.Press(Keys.Z);
-            game.RunUntil(() => game.Top is MainMenuScreen);
-        }
-
         [Fact]
         public void PlayFromTheMenuBombsTheBossDeadAndWarpsToTheNextLevel()
         {
-            PlayFromMainMenu();
+            game.PlayFromMainMenu();
             GameData data = Fsm.GameData;
             Assert.IsType<GameScreen>(game.Top);
             Assert.Equal(0, data.Difficulty);
@@ -64,13 +49,13 @@ namespace CheneyStar.Tests
             Assert.Equal(1, data.Difficulty);
             Assert.NotSame(boss, Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single());
 
-            Surrender();
+            game.Surrender();
         }
 
         [Fact]
         public void InvasionCapsFollowLevelAndDifficultyCrystalsBankBombsAndTheBossTakesThirteenPieces()
         {
-            PlayFromMainMenu();
+            game.PlayFromMainMenu();
             GameData data = Fsm.GameData;
             data.PlayerGodMode = true;
 
@@ -120,7 +105,7 @@ namespace CheneyStar.Tests
             Assert.Equal(CheneyStar.PiecesForCompletion, data.CheneyPieces);
             Assert.Equal(1, completed);
 
-            Surrender();
+            game.Surrender();
         }
     }
 }
