@@ -20,7 +20,7 @@ namespace Microsoft.Xna.Framework.Storage
         /// Folder that holds every container. A test may point it elsewhere.
         /// </summary>
         internal static string RootPath { get; set; } = System.IO.Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CheneyStar", "SavedGames");
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "CheneyStar", "SavedGames");
 
         public bool IsConnected
         {
