@@ -174,9 +174,12 @@ namespace LanraZo.UI
             if (ActiveAnim != null)
             {
                 // Time only advances while drawing, so a hidden or paused image does not progress.
-                if (!bPaused && bPlaying)
+                if (bPlaying)
                 {
-                    CurrentTime += elapsedTime;
+                    if (!bPaused)
+                    {
+                        CurrentTime += elapsedTime;
+                    }
                     // With Rate 0.1 and 0.35 seconds elapsed, frames is 3.
                     int frames = (int)(CurrentTime / ActiveAnim.Rate);
 
