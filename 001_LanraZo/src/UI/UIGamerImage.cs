@@ -36,12 +36,11 @@ namespace LanraZo.UI
 
             int numPlayers = Gamer.SignedInGamers.Count;
 
-            // Assumes signed-in gamers fill the indices from zero upward, comparing the player
-            // index with the count.
-            if (numPlayers > 0 && (int)playerindex < numPlayers)
+            // Looks up the gamer at the player index; that slot may be empty even when other
+            // gamers are signed in.
+            SignedInGamer gamer = numPlayers > 0 ? Gamer.SignedInGamers[playerindex] : null;
+            if (gamer != null)
             {
-                SignedInGamer gamer = Gamer.SignedInGamers[playerindex];
-
                 // The profile arrives asynchronously; until the callback runs the image keeps
                 // whatever texture it had.
                 gamer.BeginGetProfile(endGetProfile, gamer);
