@@ -92,9 +92,8 @@ namespace LanraZo
 			float oy = y;
 			for (int i = 0; i < digits.Length; i++)
 			{
-				if (digits[i] != ' ')
+				if (digits[i] != ' ' && FontInfo.Characters.IndexOf( digits[i] ) >= 0)
 				{
-					// A character missing from Characters gives index -1.
 					int index = FontInfo.Characters.IndexOf( digits[i] );
 
 					if ( tex == null )
