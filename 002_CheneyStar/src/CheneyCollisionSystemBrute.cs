@@ -219,10 +219,11 @@ namespace CheneyStar
                         if (detect_ele.CollisionHandler != null)
                         {
                             // Swapping makes CollisionInfo1 describe detect_ele for its own
-                            // handler. The swap persists into later iterations, but both info
-                            // slots are reassigned before the next Detect call.
+                            // handler. The slots are swapped back afterwards so CollisionInfo1
+                            // keeps describing list_ele for later iterations.
                             gxUtils.Swap<gxCollisionInfo>(ref result.CollisionInfo1, ref result.CollisionInfo2);
                             detect_ele.CollisionHandler(result);
+                            gxUtils.Swap<gxCollisionInfo>(ref result.CollisionInfo1, ref result.CollisionInfo2);
                         }
 
                         list_ele.CollisionFrame = detect_ele.CollisionFrame = CollisionFrame;
@@ -234,7 +235,7 @@ namespace CheneyStar
         }
 
         /// <summary>
-        /// Same as DetectCollisionInternal, except the inner loop starts at j = i, for use when
+        /// Same as DetectCollisionInternal, except the inner loop starts at j = i + 1, for use when
         /// list and detect are the same list so each pair is visited once.
         /// </summary>
         protected void DetectCollisionInternal2(ref gxColliderLockableList list, ref gxColliderLockableList detect, ref gxCollisionResults result)
@@ -268,9 +269,8 @@ namespace CheneyStar
 
                 GameActor la = list_ele.User as GameActor;
 
-                // Starting at i includes j == i, so each collider is also tested against itself;
-                // predicates such as same-faction rules must reject that pair.
-                for (int j = i; j < detect.Count; ++j)
+                // Starting after i skips j == i, so no collider is tested against itself.
+                for (int j = i + 1; j < detect.Count; ++j)
                 {
                     gxCollider detect_ele = detect[j];
 
@@ -334,6 +334,7 @@ namespace CheneyStar
                         {
                             gxUtils.Swap<gxCollisionInfo>(ref result.CollisionInfo1, ref result.CollisionInfo2);
                             detect_ele.CollisionHandler(result);
+                            gxUtils.Swap<gxCollisionInfo>(ref result.CollisionInfo1, ref result.CollisionInfo2);
                         }
 
                         list_ele.CollisionFrame = detect_ele.CollisionFrame = CollisionFrame;

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using LanraZo;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace CheneyStar.Tests
@@ -63,6 +66,27 @@ namespace CheneyStar.Tests
                 Assert.True(data.AddBomb(1));
             Assert.False(data.AddBomb(1));
             Assert.Equal(20, data.NumBombs);
+        }
+
+        [Fact]
+        public void EveryHitReachesEachColliderWithItselfFirstAndOnlyForPairsThatTouch()
+        {
+            // The ship touches the near raider only; the far raider touches the near one only.
+            CollisionSystemBrute system = new CollisionSystemBrute();
+            Dictionary<gxCollider, string> names = new Dictionary<gxCollider, string>();
+            List<string> hits = new List<string>();
+            foreach ((string name, Faction faction, float x) in new[] { ("ship", Faction.Player01, 0f), ("near", Faction.Evil, 1.5f), ("far", Faction.Evil, 3f) })
+            {
+                gxColliderSphere collider = new gxColliderSphere(new Vector3(x, 0, 0), 1);
+                collider.User = new GameActor { Faction = faction };
+                collider.CollisionHandler = r => hits.Add(names[r.CollisionInfo1.Collider] + "-" + names[r.CollisionInfo2.Collider]);
+                names[collider] = name;
+                system.AddCollider(collider);
+            }
+            system.DetectCollision();
+
+            // Ship and near raider meet in both faction orders, the raiders once in the evil pass.
+            Assert.Equal(new[] { "far-near", "near-far", "near-ship", "near-ship", "ship-near", "ship-near" }, hits.OrderBy(h => h, System.StringComparer.Ordinal));
         }
     }
 }
