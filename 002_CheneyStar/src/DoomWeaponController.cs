@@ -85,9 +85,8 @@ namespace CheneyStar
                                                     RandomFloat(
                                                         -1.4137167f, 1.4137167f));
                     }
-                    // Offset is replaced by the step size itself, not the old offset plus the
-                    // step, so it shrinks toward zero as it nears OffsetAI.
-                    DoomWeapon.Offset =
+                    // Offset eases toward OffsetAI by a step proportional to the remaining gap.
+                    DoomWeapon.Offset +=
                         (DoomWeapon.OffsetAI - DoomWeapon.Offset)*
                         elapsedTime*DoomWeapon.MoveSpeed;
                         
