@@ -107,7 +107,7 @@ namespace CheneyStar
 				DetachComponent(Components[0]);
 			// Points are awarded only while a game is in play, so clearing the world between
 			// rounds scores nothing.
-			if (Points > 0 && GameFSM.Singleton.GameData.GameInPlay)
+			if (Points > 0 && !IsDestroyed && GameFSM.Singleton.GameData.GameInPlay)
 			{
 				if(Chainable)
 					gxEventSystem.Event(new gxParamEvent("AddChainPoints", this));
@@ -249,8 +249,8 @@ namespace CheneyStar
 				this.GameWorld = world as GameWorld;
 			else if (world == null)
 				this.GameWorld = null;
-			// The collider is built once per actor; IsColliderReady prevents a second component if
-			// the actor is re-added to a world.
+			// The collider is built once per add to a world; IsColliderReady prevents a second
+			// component while the actor stays in a world.
 			if (IsCollidable && !IsColliderReady)
 			{
 				IsColliderReady = true;
@@ -269,6 +269,7 @@ namespace CheneyStar
 			this.GameWorld = null;
 			if (CollisionComponent != null)
 				DetachComponent(CollisionComponent);
+			IsColliderReady = false;
 			base.OnRemoveFromWorld(world);
 		}
 

@@ -25,6 +25,13 @@ namespace CheneyStar.Tests
             Assert.IsType<GameScreen>(game.Top);
             Assert.Equal(0, data.Difficulty);
 
+            // A kill scores once, even when a second hit destroys it again.
+            int score = data.Score;
+            GameActor wreck = new GameActor { Points = 100 };
+            wreck.Destroy();
+            wreck.Destroy();
+            Assert.Equal(score + 100, data.Score);
+
             // The boss builds itself as in Nightmare mode, then stays put and only taunts (so it cannot end the
             // game first); the player banks bombs and launches them with B.
             CheneyStar boss = Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single();
