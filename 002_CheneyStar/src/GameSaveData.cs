@@ -76,7 +76,7 @@ namespace CheneyStar
 
         /// <summary>
         /// Fills the table with eleven entries: ten ranked ones and a trailing empty row with zero
-        /// score, so CheckScore finds the count it expects.
+        /// score.
         /// </summary>
         public void CreateFakeEntries()
         {
@@ -205,9 +205,8 @@ namespace CheneyStar
 
         public int CheckScore(int score)
         {
-            // Expects eleven entries, so a validated ten-entry table is reseeded here and any
-            // saved scores are replaced.
-            if (HighScoreEntries.Count != m_MaxHighScores + 1)
+            // Reseeds only a table holding fewer than ten entries, so saved scores are kept.
+            if (HighScoreEntries.Count < m_MaxHighScores)
             {
                 CreateFakeEntries();
             }
@@ -226,12 +225,12 @@ namespace CheneyStar
 
         public int AddScoreEntry(string playerName, int player, int score, int playtime)
         {
-            // Expects exactly ten entries and reseeds otherwise, which also replaces any fewer or
-            // extra saved scores.
-            if (HighScoreEntries.Count != m_MaxHighScores)
+            // Reseeds a table with fewer than ten entries and trims any extra rows down to ten.
+            if (HighScoreEntries.Count < m_MaxHighScores)
             {
                 CreateFakeEntries();
             }
+            ValidateTable();
             TotalPoints += score;
             for (int i = 0; i < m_MaxHighScores; ++i)
             {
