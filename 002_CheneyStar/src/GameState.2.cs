@@ -194,6 +194,7 @@ namespace CheneyStar
 	public class RoverController : GameAIController
 	{
 		public Rover Rover;
+		private bool deathHandled;
 
 		public RoverController(Rover rover)
 			: base(rover)
@@ -204,8 +205,9 @@ namespace CheneyStar
 
 		public override void Tick(float elapsedTime)
 		{
-			if (Rover.Health <= 0)
+			if (Rover.Health <= 0 && !deathHandled)
 			{
+				deathHandled = true;
 				// There is a 1-in-4 chance of burning up. Otherwise the rover explodes at once.
 				if (Rover.GameWorld.Random.Roll4SidedDice() == 2)
 				{
