@@ -102,7 +102,7 @@ namespace CheneyStar
 
                 Vector3 newPosition = Player.Transform.Position;
 
-                Player.Velocity = direction * moveDelta;
+                Player.Velocity = -direction * moveDelta;
 
                 newPosition += Player.Velocity * fDeltaTime;
 
