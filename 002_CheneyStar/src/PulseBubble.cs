@@ -73,7 +73,7 @@ namespace CheneyStar
         protected override void OnCollision(gxCollisionResults result)
         {
             GameActor ga = (result.CollisionInfo2.Collider.User as GameActor);
-            if ((ga == null) && ((ga is CheneyStar) == false))
+            if ((ga != null) && ((ga is CheneyStar) == false))
             {
                 GameActor.ElasticCollision(result);
                 base.OnCollision(result);
