@@ -112,9 +112,9 @@ namespace CheneyStar
             }
 
 
-            // In advanced mode, any faction object nearby triggers the sidestep regardless of
+            // In advanced mode, a faction object triggers the sidestep only within its safe
             // distance. With no asteroid found, safeDist is 0 and this test is false.
-            if ((avoidance && closestAsteroid != null && closestAsteroid.Faction != Faction.None ) || fASTeroidDist < safeDist*safeDist)
+            if (closestAsteroid != null && fASTeroidDist < safeDist*safeDist)
             {
                 //Sidestep to avoid asteroid
                 {
