@@ -72,7 +72,7 @@ namespace CheneyStar
 						w = 0.0f;
 					}
 				}
-				result += gxTrig.SafeNormalize((actor.Transform.Position - pos) * w);		
+				result += gxTrig.SafeNormalize(actor.Transform.Position - pos) * w;		
 				return actor;
 			}
 			return base.Apply(world, ref pos, ref result, out lengthSqr);
