@@ -110,7 +110,7 @@ namespace CheneyStar
             {
 
                 context.SpriteBatch.End();
-                context.SpriteBatch.Begin(BlendMode,  SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                context.SpriteBatch.Begin(BlendMode,  SpriteSortMode.Immediate, SaveStateMode.SaveState);
 
                 effect.Parameters[0].SetValue(FValue);
                 effect.Begin();
@@ -132,7 +132,7 @@ namespace CheneyStar
 
 
 
-                // The batch is ended before effect.End so the deferred draw is flushed while the
+                // The batch is ended before effect.End so the batched draw is flushed while the
                 // effect is still active; Begin with no arguments then hands the other UI a fresh
                 // default batch.
                 context.SpriteBatch.End();
