@@ -131,12 +131,12 @@ namespace LanraZo
 
 				// Sprite coordinates are transformed such that the sprite is locked to the camera except for yaw
 				case gxSpriteAlignment.CameraFacingYawYAxis:
-					m_VertexArray[ sprite + 0 ].Position	= pos + ( V2W.Left  + Vector3.UnitY )	* s;
+					m_VertexArray[ sprite + 0 ].Position	= pos + ( V2W.Right + Vector3.UnitY )	* s;
 					m_VertexArray[ sprite + 1 ].Position	= pos + ( V2W.Left  + -Vector3.UnitY )	* s;
-					m_VertexArray[ sprite + 2 ].Position	= pos + ( V2W.Right + Vector3.UnitY )	* s;
-					m_VertexArray[ sprite + 3 ].Position	= pos + ( V2W.Right + Vector3.UnitY )	* s;
+					m_VertexArray[ sprite + 2 ].Position	= pos + ( V2W.Left  + Vector3.UnitY )	* s;
+					m_VertexArray[ sprite + 3 ].Position	= pos + ( V2W.Right + -Vector3.UnitY )	* s;
 					m_VertexArray[ sprite + 4 ].Position	= pos + ( V2W.Left  + -Vector3.UnitY )	* s;
-					m_VertexArray[ sprite + 5 ].Position	= pos + ( V2W.Right + -Vector3.UnitY )	* s;
+					m_VertexArray[ sprite + 5 ].Position	= pos + ( V2W.Right + Vector3.UnitY )	* s;
 					break;
 
 				// Sprite coordinates are transformed such that the sprite is locked to the camera except for rotation on the Z axis
