@@ -213,6 +213,7 @@ namespace LanraZo
                             // Swapped so col2's handler sees itself as CollisionInfo1.
                             gxUtils.Swap<gxCollisionInfo>(ref results.CollisionInfo1, ref results.CollisionInfo2);
                             col2.CollisionHandler(results);
+                            gxUtils.Swap<gxCollisionInfo>(ref results.CollisionInfo1, ref results.CollisionInfo2);
                         }
 
                         // Counts detected collisions, not pairs tested.
