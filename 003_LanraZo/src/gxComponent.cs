@@ -103,7 +103,7 @@ namespace LanraZo
 
         public override void DetachFromScene()
         {
-            if (SceneInstance != null)
+            if (SceneInstance != null && SceneInstance.World != null && SceneInstance.Scene != null)
             {
                 SceneInstance.Scene.RemoveFromScene(SceneInstance);
             }
