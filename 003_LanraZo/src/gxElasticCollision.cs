@@ -67,10 +67,10 @@ namespace LanraZo
 
 			// Compute the final resulting vectors.  This contains the trigonometric components (cos and sin) functions.
 			Vector3 vNormalVelocity1	= vNormal * fTempVelocity1;
-			Vector3 vStillVelocity1		= fStillVelocity1 * vPerpendicular1;
+			Vector3 vStillVelocity1		= vVelocity1 - fNormalVelocity1 * vNormal;
 
 			Vector3 vNormalVelocity2	= fTempVelocity2 * vNormal;
-			Vector3 vStillVelocity2		= fStillVelocity2 * vPerpendicular1;
+			Vector3 vStillVelocity2		= vVelocity2 - fNormalVelocity2 * vNormal;
 
 			// Compute the final values.
 			vFinalVelocity1 = vStillVelocity1 + vNormalVelocity1;			// Final velocity is still plus parallel velocity.
