@@ -21,19 +21,19 @@ namespace LanraZo
 
         }
         /// <summary>
-        /// CreateLookAt returns a view matrix, so the stored rotation is derived from the view
-        /// transform rather than a world orientation.
+        /// CreateLookAt returns a view matrix, so the stored rotation is the inverse of the view
+        /// rotation, giving a world orientation.
         /// </summary>
         public void LookAt(Vector3 pos)
         {
-            Transform.Rotation = Quaternion.CreateFromRotationMatrix(Matrix.CreateLookAt(Transform.Position, pos, Vector3.Up));
+            Transform.Rotation = Quaternion.Inverse(Quaternion.CreateFromRotationMatrix(Matrix.CreateLookAt(Transform.Position, pos, Vector3.Up)));
         }
         /// <summary>
-        /// The offset is transformed by the full transform matrix, not only by its rotation.
+        /// The offset is transformed by the transform matrix without its translation.
         /// </summary>
         public void MoveRelative(Vector3 pos)
         {
-            Transform.Position += Vector3.Transform(pos, Transform.Matrix);
+            Transform.Position += Vector3.TransformNormal(pos, Transform.Matrix);
         }
 
     }//EOC
