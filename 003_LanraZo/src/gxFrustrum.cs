@@ -93,12 +93,12 @@ namespace LanraZo
                 vEdgeCenterCache = Vector3.Transform(vEdgeCenterCache, viewport.InverseViewMatrix);
             }
 
-            TopPlane.Normal = TopPlane.Normal - CameraOrigin;
-            BottomPlane.Normal = BottomPlane.Normal - CameraOrigin;
-            LeftPlane.Normal = LeftPlane.Normal - CameraOrigin;
-            RightPlane.Normal = RightPlane.Normal - CameraOrigin;
-            NearPlane.Normal = NearPlane.Normal - CameraOrigin;
-            FarPlane.Normal = FarPlane.Normal - CameraOrigin;
+            TopPlane.Normal = Vector3.Normalize(TopPlane.Normal);
+            BottomPlane.Normal = Vector3.Normalize(BottomPlane.Normal);
+            LeftPlane.Normal = Vector3.Normalize(LeftPlane.Normal);
+            RightPlane.Normal = Vector3.Normalize(RightPlane.Normal);
+            NearPlane.Normal = Vector3.Normalize(NearPlane.Normal);
+            FarPlane.Normal = Vector3.Normalize(FarPlane.Normal);
 
             //normal plane shift backs
             TopPlane.D = -Vector3.Dot(TopPlane.Normal, CameraOrigin);
@@ -106,7 +106,7 @@ namespace LanraZo
             LeftPlane.D = -Vector3.Dot(LeftPlane.Normal, CameraOrigin);
             RightPlane.D = -Vector3.Dot(RightPlane.Normal, CameraOrigin);
             NearPlane.D = -Vector3.Dot(NearPlane.Normal, CameraOrigin);
-            FarPlane.D = -Vector3.Dot(FarPlane.Normal, CameraOrigin);
+            FarPlane.D = -Vector3.Dot(FarPlane.Normal, vEdgeCenterCache);
 
             // Argument order must match the FrustrumPlane indices, Top = 0 through Far = 5.
             SetPlanes(TopPlane, BottomPlane, LeftPlane, RightPlane, NearPlane, FarPlane);
