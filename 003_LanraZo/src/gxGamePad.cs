@@ -456,10 +456,10 @@ namespace LanraZo
             gxButton.ApplyPressedState(ref Buttons.BigButton, pad.BigButtonPressed);
             gxButton.ApplyPressedState(ref Buttons.LeftShoulder, pad.LeftShoulderPressed);
             gxButton.ApplyPressedState(ref Buttons.RightShoulder, pad.RightShoulderPressed);
-            // Buttons.LeftStick and RightStick take the source's stick Flags through the
-            // ThumbStickPressed getters, not the source's own Buttons.LeftStick and RightStick.
-            gxButton.ApplyPressedState(ref Buttons.LeftStick, pad.LeftThumbStickPressed);
-            gxButton.ApplyPressedState(ref Buttons.RightStick, pad.RightThumbStickPressed);
+            // Buttons.LeftStick and RightStick take the source's own Buttons.LeftStick and
+            // RightStick, not the stick Flags behind the ThumbStickPressed getters.
+            gxButton.ApplyPressedState(ref Buttons.LeftStick, pad.IsConnected && gxButton.IsPressed(pad.Buttons.LeftStick));
+            gxButton.ApplyPressedState(ref Buttons.RightStick, pad.IsConnected && gxButton.IsPressed(pad.Buttons.RightStick));
             gxButton.ApplyPressedState(ref Buttons.Start, pad.StartPressed);
             gxButton.ApplyPressedState(ref Buttons.Back, pad.BackPressed);
 
