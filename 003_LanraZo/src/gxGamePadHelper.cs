@@ -230,7 +230,7 @@ namespace LanraZo
         /// <summary>
         /// Shares the trigger latches: the pad uses LeftTriggerWasReleased and the keyboard uses
         /// kbLeftTriggerWasReleased. Update sets these from the shoulder button and from
-        /// Player1/2LeftTrigger.
+        /// Player1/2 left-button key.
         /// </summary>
         public bool LeftButtonPressed
         {
@@ -242,14 +242,13 @@ namespace LanraZo
         }
 
         /// <summary>
-        /// Unlike the other Held properties, the pad side goes through checkPressed. It therefore
-        /// consumes the pad latch and reports true only on the first frame of a press.
+        /// True on every frame the shoulder button or the key is down.
         /// </summary>
         public bool LeftButtonHeld
         {
             get
             {
-                return checkPressed(state.Buttons.LeftShoulder, ref LeftTriggerWasReleased) || 
+                return state.Buttons.LeftShoulder == ButtonState.Pressed || 
                        keyState.IsKeyDown(keyMapping.Get(gxGamePadKeys.LeftButton));
             }
         }
@@ -267,7 +266,7 @@ namespace LanraZo
         {
             get
             {
-                return checkPressed(state.Buttons.RightShoulder, ref RightTriggerWasReleased) || 
+                return state.Buttons.RightShoulder == ButtonState.Pressed || 
                      keyState.IsKeyDown(keyMapping.Get(gxGamePadKeys.RightButton));
             }
         }
@@ -519,9 +518,9 @@ namespace LanraZo
                     kbLeftWasReleased = true;
                 if (keyState.IsKeyUp(settings.Player1Right))
                     kbRightWasReleased = true;
-                if (keyState.IsKeyUp(settings.Player1LeftTrigger))
+                if (keyState.IsKeyUp(settings.Player1LeftButtton))
                     kbLeftTriggerWasReleased = true;
-                if (keyState.IsKeyUp(settings.Player1RightTrigger))
+                if (keyState.IsKeyUp(settings.Player1RightButtton))
                     kbRightTriggerWasReleased = true;
             }
             else
@@ -546,9 +545,9 @@ namespace LanraZo
                     kbLeftWasReleased = true;
                 if (keyState.IsKeyUp(settings.Player2Right))
                     kbRightWasReleased = true;
-                if (keyState.IsKeyUp(settings.Player2LeftTrigger))
+                if (keyState.IsKeyUp(settings.Player2LeftButton))
                     kbLeftTriggerWasReleased = true;
-                if (keyState.IsKeyUp(settings.Player2RightTrigger))
+                if (keyState.IsKeyUp(settings.Player2RightButton))
                     kbRightTriggerWasReleased = true;
             }
 
