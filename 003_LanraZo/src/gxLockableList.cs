@@ -73,9 +73,8 @@ namespace LanraZo
 		new public void CopyTo( T[] array )
 		{
 			base.CopyTo( array );
-			// Queued adds are written from index 0 of the array as well, so they overwrite the
-			// start of the copied list items.
-			addList.CopyTo( array );
+			// Queued adds are written after the copied list items.
+			addList.CopyTo( array, Count );
 		}
 
 		new public bool Remove( T item )
