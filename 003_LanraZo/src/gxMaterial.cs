@@ -68,6 +68,10 @@ namespace LanraZo
             // The clone is made for the same reason as in the constructor: parameters set here
             // must stay private to this material.
             Effect = Effect.Clone(gxGraphicsDeviceManager.GetSingleton().GraphicsDevice);
+            if (Effect is BasicEffect)
+            {
+                BasicEffect = Effect as BasicEffect;
+            }
 
             // 読み込んだエフェクトからアノテーションとして記述された情報を取得して
             // マテリアルが使用するレンダリングフェーズを取得する
