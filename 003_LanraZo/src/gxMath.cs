@@ -78,7 +78,7 @@ namespace LanraZo
         static public int ModulateValueInRange( float val, int max )
         {
             if ( val < 0.0f )
-                return max - 1 - ((int)(-val) % max);
+                return (max - (int)Math.Ceiling(-val) % max) % max;
 
             return (int)val % max;
         }
