@@ -80,23 +80,23 @@ namespace LanraZo
             {
                 foreach(ModelMeshPart meshPart in mesh.MeshParts)
                 {
-                    // One piece is added per effect of the mesh for every mesh part: 2 parts and 2
-                    // effects give 4 pieces.
-                    foreach(Effect effect in mesh.Effects)
-                    {
-                        // Any non-empty override name forces gxModelPiece even on BasicEffect
-                        // meshes.
-                        if(string.IsNullOrEmpty(MaterialOverride) && effect is BasicEffect)
-                            Renderables.Add(new gxBasicModelPiece(Model, mesh, meshPart));
-                        else
-                            Renderables.Add(new gxModelPiece(Model, mesh, meshPart, MaterialOverride));
-                    }
+                    // One piece is added for every mesh part, chosen by the part's own effect.
+                    Effect effect = meshPart.Effect;
+                    // Any non-empty override name forces gxModelPiece even on BasicEffect
+                    // meshes.
+                    if(string.IsNullOrEmpty(MaterialOverride) && effect is BasicEffect)
+                        Renderables.Add(new gxBasicModelPiece(Model, mesh, meshPart));
+                    else
+                        Renderables.Add(new gxModelPiece(Model, mesh, meshPart, MaterialOverride));
                 }
             }
         }
 
         private void Tracker_AssetChanged(object sender, gxAssetChangedEventArgs args)
         {
+            foreach(gxRenderable r in Renderables)
+                r.Dispose();
+            Renderables.Clear();
             AssetLoaded(args.NewReference);
         }
     }
