@@ -109,6 +109,10 @@ namespace Microsoft.Xna.Framework.Net
         public void Update()
         {
         }
+
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>

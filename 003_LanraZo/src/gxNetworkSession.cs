@@ -140,6 +140,12 @@ namespace LanraZo
             }
 
             SessionState = gxSessionState.Offline;
+            Session.GamerJoined -= OnGamerJoined;
+            Session.GamerLeft -= OnGamerLeft;
+            Session.GameStarted -= OnGameStarted;
+            Session.GameEnded -= OnGameEnded;
+            Session.SessionEnded -= OnSessionEnded;
+            Session.Dispose();
             Session = null;
         }
 
@@ -189,6 +195,8 @@ namespace LanraZo
             // Session.Update must run before reading data so that newly arrived packets are
             // queued.
             Session.Update();
+            if (Session == null)
+                return;
 
             NetworkGamer remoteGamer;
             foreach (LocalNetworkGamer gamer in Session.LocalGamers)
@@ -277,8 +285,8 @@ namespace LanraZo
                     Players.Remove(oldPlayer);
                     if (LocalMaster == null || LocalMaster == oldPlayer)
                         LocalMaster = player;
-                    // Returns before Players.Add, so the replacement player is not put in the
-                    // list.
+                    // The replacement player is added here, before returning.
+                    Players.Add(player);
                     return;
                 }
             }
