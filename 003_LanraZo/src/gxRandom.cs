@@ -213,7 +213,7 @@ namespace LanraZo
 
 		public Color RandomColor()
 		{
-			return new Color(RandomVector4());
+			return new Color(RandomVector4(Vector4.Zero, Vector4.One));
 		}
 		public Color RandomColor(Color min, Color max)
 		{
