@@ -116,15 +116,15 @@ namespace LanraZo
             // A non-effect or null asset leaves the parameters as they were.
             if (GlobalEffect != null)
             {
-                ViewMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("World");
-                WorldMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("View");
+                ViewMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("View");
+                WorldMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("World");
 
                 WorldViewMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("WorldView");
                 WorldViewProjectionMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("WorldViewProj");
                 Timer = GlobalEffect.Parameters.GetParameterBySemantic("Timer");
 
-                InvViewMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("IWorld");
-                InvWorldMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("IView");
+                InvViewMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("IView");
+                InvWorldMatrixParameter = GlobalEffect.Parameters.GetParameterBySemantic("IWorld");
             }
         }
 
