@@ -154,6 +154,7 @@ namespace LanraZo
     {
         public gxQuadTreeScene(gxQuadTreeScene parent, BoundingBox box) : base(parent)
         {
+            BoundingBox = box;
             // Only X and Z are halved, so each child keeps the node's full height and the split is
             // four columns.
             Vector3 halfSize = BoundingBox.Max - BoundingBox.Min;
@@ -182,6 +183,7 @@ namespace LanraZo
     {
         public gxOctTreeScene(gxOctTreeScene parent, BoundingBox box) : base(parent)
         {
+            BoundingBox = box;
             // Every axis is halved, giving eight octants. For example, a box from 0 to 8 yields
             // children 4 units wide.
             Vector3 halfSize = BoundingBox.Max - BoundingBox.Min;
