@@ -27,7 +27,7 @@ namespace LanraZo
         public LocalSessionFlags Flags;
 
         /// <summary>
-        /// Only this constructor registers the instance as the singleton.
+        /// This constructor registers the instance as the singleton.
         /// </summary>
         public gxSession()
         {
@@ -35,13 +35,15 @@ namespace LanraZo
         }
 
         /// <summary>
-        /// Minimum gamers and Flags keep their defaults here, so the flags argument has no effect.
+        /// Minimum gamers keeps its default here; the instance is registered as the singleton.
         /// </summary>
         public gxSession(string sessionName, int maximumGamers, int maximumLocalPlayers, LocalSessionFlags flags)
         {
+            theSingleton = this;
             this.SessionName = sessionName;
             this.MaximumGamers = maximumGamers;
             this.MaximumLocalPlayers = maximumLocalPlayers;
+            this.Flags = flags;
         }
 
         public int NumPlayers
@@ -94,12 +96,12 @@ namespace LanraZo
         }
 
         /// <summary>
-        /// Scans pad indices 0 to 2 only, and adds a pad only while a face, Start or Back button is
+        /// Scans pad indices 0 to 3, and adds a pad only while a face, Start or Back button is
         /// held.
         /// </summary>
         public void PollForPlayers()
         {
-            for (int i = 0; i < 3; ++i)
+            for (int i = 0; i < 4; ++i)
             {
                 GamePadState padState = GamePad.GetState((PlayerIndex)i);
                 if (     padState.Buttons.A != ButtonState.Pressed
