@@ -78,7 +78,10 @@ namespace LanraZo
 		{
 			StorageContainer oStorageContainer = GetStorageContainer(containerName);
 			if (oStorageContainer != null)
+			{
 				path = Path.Combine(oStorageContainer.Path, path);
+				oStorageContainer.Dispose();
+			}
 			return (path);
 
 		}
