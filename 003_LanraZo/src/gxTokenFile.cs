@@ -284,7 +284,7 @@ namespace LanraZo
         public bool TryReadString(out string s)
         {
             s = "";
-            if (TokenList.Count > 0)
+            if (!IsEOF)
             {
                 s = CurrentToken;
                 NextToken();
