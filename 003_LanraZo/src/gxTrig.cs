@@ -132,7 +132,7 @@ namespace LanraZo
                 up = Vector3.Transform(up, Matrix.CreateRotationX(-v.X));
 
                 // An unrolled up of (0,1,0) gives Atan2(0,1) = 0.
-                v.Z = (float)Math.Atan2(-up.Z, up.Y);
+                v.Z = (float)Math.Atan2(-up.X, up.Y);
             }
 
             return v;
