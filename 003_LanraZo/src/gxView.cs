@@ -89,19 +89,19 @@ namespace LanraZo
         public Viewport Viewport
         {
             get { return m_Viewport; }
-            set { m_Viewport = value;  m_DirtyFlags.Set( (uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.YFOV ); }
+            set { m_Viewport = value;  m_DirtyFlags.Set( (uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.YFOV | (uint)DirtyFlags.V2S ); }
         }
 
         public float NearPlane
         {
             get { return m_NearPlane; }
-            set { m_NearPlane = value; m_DirtyFlags.Set((uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.YFOV); }
+            set { m_NearPlane = value; m_DirtyFlags.Set((uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.YFOV | (uint)DirtyFlags.V2S); }
         }
 
         public float FarPlane
         {
             get { return m_FarPlane; }
-            set { m_FarPlane = value; m_DirtyFlags.Set((uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.YFOV); }
+            set { m_FarPlane = value; m_DirtyFlags.Set((uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.YFOV | (uint)DirtyFlags.V2S); }
         }
 
         public float XFOV
@@ -127,7 +127,7 @@ namespace LanraZo
 
                 // The projection and frustum both depend on the horizontal FOV, so both must be
                 // rebuilt on the next read.
-                m_DirtyFlags.Set((uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.V2S | (uint)DirtyFlags.PLANES | (uint)DirtyFlags.EDGES);
+                m_DirtyFlags.Set((uint)DirtyFlags.PROJECT | (uint)DirtyFlags.FRUSTUM | (uint)DirtyFlags.V2S | (uint)DirtyFlags.PLANES | (uint)DirtyFlags.EDGES | (uint)DirtyFlags.YFOV);
             }
         }
 
@@ -137,7 +137,7 @@ namespace LanraZo
             {
                 if (m_DirtyFlags.Test((uint)DirtyFlags.YFOV))
                 {
-                    m_YFOV = (float)(2 * Math.Atan(Math.Atan(XFOV / 2) * (m_Viewport.Width / (m_Viewport.AspectRatio / m_Viewport.AspectRatio))));
+                    m_YFOV = (float)(2 * Math.Atan(Math.Tan(XFOV / 2) / m_Viewport.AspectRatio));
                     m_DirtyFlags.Clear((uint)DirtyFlags.YFOV);
                 }
                 return m_YFOV;
@@ -205,7 +205,7 @@ namespace LanraZo
                 m_ViewMatrix = value;
                 WorldSpaceTransform.Matrix = value;
                 m_DirtyFlags.Clear((uint)DirtyFlags.W2V);
-                m_DirtyFlags.Set((uint)DirtyFlags.V2W);
+                m_DirtyFlags.Set((uint)DirtyFlags.V2W | (uint)DirtyFlags.FRUSTUM);
             }
         }
 
@@ -238,7 +238,7 @@ namespace LanraZo
                     }
                     else
                     {
-                        m_ProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(XFOV, Viewport.AspectRatio, NearPlane, FarPlane);
+                        m_ProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(YFOV, Viewport.AspectRatio, NearPlane, FarPlane);
                         m_DirtyFlags.Clear((uint)DirtyFlags.V2S);
                     }
                 }
