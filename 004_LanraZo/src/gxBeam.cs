@@ -211,7 +211,7 @@ namespace LanraZo
                         max = System.Math.Max(v.Length(), 0.0001f);
                         this.Renderer.SubmitParticle(this.Transform.TransformPoint(PermanentOlestParticle.Position),
                                                         PermanentOlestParticle.Color,
-                                                        new Vector4(0, 0, 0, 0),
+                                                        new Vector4(1, 0, 0, 0),
                                                         PermanentOlestParticle.Rotation,
                                                         PermanentOlestParticle.DirectionScale);
                     }
@@ -221,7 +221,7 @@ namespace LanraZo
                         max = System.Math.Max(v.Length(), 0.0001f);
                         this.Renderer.SubmitParticle(PermanentOlestParticle.Position,
                                                         PermanentOlestParticle.Color,
-                                                        new Vector4(0, 0, 0, 0),
+                                                        new Vector4(1, 0, 0, 0),
                                                         PermanentOlestParticle.Rotation,
                                                         PermanentOlestParticle.DirectionScale);
                     }
@@ -250,8 +250,8 @@ namespace LanraZo
                             this.ParticlesQueue.Enqueue(p);
                         }
                     }
-                    // The head is submitted last with distance 1.
-                    this.Renderer.SubmitParticle(this.Transform.Position, this.HeadParticle.Color, new Vector4(1, 0, 0, 0), this.HeadParticle.Rotation, this.HeadParticle.DirectionScale);
+                    // The head is submitted last with distance 0.
+                    this.Renderer.SubmitParticle(this.Transform.Position, this.HeadParticle.Color, new Vector4(0, 0, 0, 0), this.HeadParticle.Rotation, this.HeadParticle.DirectionScale);
                 }
             }
         }
