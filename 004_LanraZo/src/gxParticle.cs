@@ -122,10 +122,11 @@ namespace LanraZo
             bool result = base.Affect(fElapsed, p);
 
             // When Life first drops below 1, stores the full scale once in User2.X.
-            // Type.InitParticle zeroes User2.X, so this runs once per particle.
-            if (result && p.Life < 1 && p.User2.X == 0)
+            // Type.InitParticle zeroes User2.X, so the full scale is stored once per particle.
+            if (result && p.Life < 1)
             {
-                p.User2.X = p.Scale;
+                if (p.User2.X == 0)
+                    p.User2.X = p.Scale;
                 p.Scale = p.Life*p.User2.X;
             }
 
