@@ -52,16 +52,16 @@ namespace LanraZo
       }
       set
       {
-        // Both branches write emissionDurationMin twice and never touch emissionDurationMax.
+        // Both branches write emissionDurationMin and emissionDurationMax.
         if (value)
         {
           emissionDurationMin = 999999.0f;
-          emissionDurationMin = 999999.0f;
+          emissionDurationMax = 999999.0f;
         }
         else
         {
           emissionDurationMin = 0.0f;
-          emissionDurationMin = 0.0f;
+          emissionDurationMax = 0.0f;
         }
       }
     }
