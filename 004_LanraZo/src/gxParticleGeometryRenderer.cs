@@ -53,7 +53,7 @@ namespace LanraZo
             GraphicsDevice dev = ((GraphicsDeviceManager)gxGraphicsDeviceManager.GetSingleton()).GraphicsDevice;
 
             dev.VertexDeclaration = m_VertexDeclaration;
-            if (Material != null)
+            if (Material != null && Model != null)
             {
                 Material.Begin();
                 for (int i = 0; i < Material.Effect.CurrentTechnique.Passes.Count; i++)
