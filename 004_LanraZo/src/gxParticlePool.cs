@@ -99,7 +99,7 @@ namespace LanraZo
 
         public override bool IsFinished()
         {
-            return time <= 0;
+            return timeLeft <= 0;
         }
 
         public override gxSFX Clone()
@@ -107,7 +107,7 @@ namespace LanraZo
             gxSFXCameraShake newCamShake = new gxSFXCameraShake();
             newCamShake.time = time;
             newCamShake.intensity = intensity;
-            return null;
+            return newCamShake;
         }
 
         public override void Start()
