@@ -25,6 +25,7 @@ namespace LanraZo
 
         public void LoadTokenData(string filename)
         {
+            SFXTemplateList = new gxSFXTemplateList();
             gxSFXTokenFile XPLOFile 
                 = new gxSFXTokenFile(filename, SFXTemplateList);
 
