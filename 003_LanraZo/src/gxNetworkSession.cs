@@ -175,7 +175,7 @@ namespace LanraZo
             {
                 // Remote gamers get index -1 so FindPlayerByPlayerIndex and the sign-in check skip
                 // them.
-                gxNetPlayer player = new gxNetPlayer(-1, this, gamer);
+                gxNetPlayer player = new gxNetPlayer(gxPlayer.InvalidIndex, this, gamer);
                 Players.Add(player);                
             }
         }
@@ -291,7 +291,7 @@ namespace LanraZo
                 }
             }
             
-            player = new gxNetPlayer(-1, this, args.Gamer);
+            player = new gxNetPlayer(gxPlayer.InvalidIndex, this, args.Gamer);
             Players.Add(player);   
         }
 

@@ -59,7 +59,7 @@ namespace LanraZo
                 {
                     // Players with index -1 are remote and are skipped, so only local players must
                     // be signed in.
-                    if (player.PlayerIndex != -1 && !player.IsSignedIn)
+                    if (player.PlayerIndex != gxPlayer.InvalidIndex && !player.IsSignedIn)
                         return false;
                 }
                 return true;
