@@ -38,26 +38,10 @@ namespace LanraZo
 			// Find the normal that runs parallel to the collision normal.  This will not necessarily be the normal
 			// at the actual collision point, but it will work to find a reasonable approximation of the effect.
 			Vector3 vNormal = gxTrig.SafeNormalize( vPosition2 - vPosition1 );
-			// This value is not read anywhere below in this method.
-			Vector3 vMomentum = gxTrig.SafeNormalize( vVelocity2 - vVelocity1 );		// Momentum normal.
 
-			// Build the perpendicular vectors from the collision normal.
-			Vector3 vPerpendicular2 = Vector3.Cross( vNormal, -vNormal );
-			// The cross product of a vector with its own negation is the zero vector, so both
-			// perpendicular vectors come out as zero here.
-			Vector3 vPerpendicular1 = Vector3.Cross( vPerpendicular2, vNormal );
-
-			// Project the velocities onto the parallel and perpendicular vectors.
+			// Project the velocities onto the normal.
 			float fNormalVelocity1 = Vector3.Dot( vNormal, vVelocity1 );
-			float fPerpVelocity1 = Vector3.Dot( vPerpendicular1, vVelocity1 );
 			float fNormalVelocity2 = Vector3.Dot( vNormal, vVelocity2 );
-			float fPerpVelocity2 = Vector3.Dot( vPerpendicular1, vVelocity2 );
-
-			// Cache the still velocity in the perpendicular vectors.
-			float fStillVelocity1 = fPerpVelocity1;
-			// The perpendicular part is kept unchanged; only the component along the normal
-			// exchanges momentum.
-			float fStillVelocity2 = fPerpVelocity2;
 
 			// For the parallel vectors we compute the velocity after the collision.
 			float fTempVelocity1 = (fNormalVelocity1 * (fMass1 - fMass2) + 2.0f * fMass2 * fNormalVelocity2) / (fMass1 + fMass2);
@@ -66,6 +50,8 @@ namespace LanraZo
 			float fTempVelocity2 = (fNormalVelocity2 * (fMass2 - fMass1) + 2.0f * fMass1 * fNormalVelocity1) / (fMass1 + fMass2);
 
 			// Compute the final resulting vectors.  This contains the trigonometric components (cos and sin) functions.
+			// The perpendicular part is kept unchanged; only the component along the normal
+			// exchanges momentum.
 			Vector3 vNormalVelocity1	= vNormal * fTempVelocity1;
 			Vector3 vStillVelocity1		= vVelocity1 - fNormalVelocity1 * vNormal;
 
