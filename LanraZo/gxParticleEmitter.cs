@@ -47,16 +47,16 @@ namespace LanraZo
     {
       get
       {
-        // 999999 is the sentinel for endless emission, and only emissionDurationMin is tested.
-        return (emissionDurationMin == 999999.0f);
+        // gxParticle.Infinite is the sentinel for endless emission, and only emissionDurationMin is tested.
+        return (emissionDurationMin == gxParticle.Infinite);
       }
       set
       {
         // Both branches write emissionDurationMin and emissionDurationMax.
         if (value)
         {
-          emissionDurationMin = 999999.0f;
-          emissionDurationMax = 999999.0f;
+          emissionDurationMin = gxParticle.Infinite;
+          emissionDurationMax = gxParticle.Infinite;
         }
         else
         {
