@@ -7,7 +7,7 @@ using Xunit;
 namespace CheneyStar.Tests
 {
     /// <summary>
-    /// Level files, level order and GameData rules; in the game collection for its content root and sound bank.
+    /// Level files, level order, GameData and collision rules; in the game collection for its content root and sound bank.
     /// </summary>
     [Collection("Game")]
     public class GameRulesTests
