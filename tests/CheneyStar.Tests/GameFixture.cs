@@ -40,6 +40,17 @@ namespace CheneyStar.Tests
         }
 
         /// <summary>
+        /// Runs exactly one update. A fixed-step frame that falls behind real time (a first load,
+        /// a collection) catches up with more than one.
+        /// </summary>
+        public void Step()
+        {
+            Game.IsFixedTimeStep = false;
+            Game.RunOneFrame();
+            Game.IsFixedTimeStep = true;
+        }
+
+        /// <summary>
         /// Holds the key for a few frames, then lets it go.
         /// </summary>
         public void Press(Keys key)
@@ -48,6 +59,19 @@ namespace CheneyStar.Tests
             Frames(3);
             PressedKeys.Remove(key);
             Frames(3);
+        }
+
+        /// <summary>
+        /// Holds the key down until Release, for a test that watches the frames in between.
+        /// </summary>
+        public void Hold(Keys key)
+        {
+            PressedKeys.Add(key);
+        }
+
+        public void Release(Keys key)
+        {
+            PressedKeys.Remove(key);
         }
 
         public UIScreen Top { get { return UIScreenStack.Singleton.Count > 0 ? UIScreenStack.Singleton.Peek() : null; } }

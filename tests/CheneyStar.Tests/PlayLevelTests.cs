@@ -97,9 +97,15 @@ namespace CheneyStar.Tests
                 return crystal.IsDestroyed;
             }, 1);
             Assert.Equal(1, data.NumBombs);
-            game.Press(Keys.X);
+            // Checked on the update B takes it from the bank: launched during the world's tick,
+            // the bomb waits in the add list, before anything near the ship can hit it.
+            game.Hold(Keys.X);
+            for (int i = 0; i < 6 && data.NumBombs == 1; i++)
+                game.Step();
+            game.Release(Keys.X);
             Assert.Equal(0, data.NumBombs);
-            Assert.Single(Fsm.GameWorld.ActorList.OfType<Bomb>());
+            Assert.Single(Fsm.GameWorld.AddActorList.OfType<Bomb>());
+            game.Frames(3);
 
             // Pieces past thirteen are not added, and completion is announced once.
             CheneyStar boss = Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single();
