@@ -55,9 +55,9 @@ namespace CheneyStar.Tests
         /// </summary>
         public void Press(Keys key)
         {
-            PressedKeys.Add(key);
+            Hold(key);
             Frames(3);
-            PressedKeys.Remove(key);
+            Release(key);
             Frames(3);
         }
 
