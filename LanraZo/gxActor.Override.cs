@@ -8,8 +8,8 @@ namespace LanraZo
 		}
 
 		/// <summary>
-		/// World must be set. While the world is Locked the removal is deferred, but Destroy still
-		/// runs right away.
+		/// An actor in no world is only destroyed. While the world is Locked the removal is
+		/// deferred, but Destroy still runs right away.
 		/// </summary>
 		public override void DetachComponent(gxActorComponent comp)
 		{
@@ -19,7 +19,8 @@ namespace LanraZo
 			//- Delete the actor, This component was the last component attached to this actor.
 			if(Components.Count == 0)
 			{
-				World.RemoveFromWorld(this);
+				if (World != null)
+					World.RemoveFromWorld(this);
 				Destroy();
 			}
 		}

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace LanraZo
 {
     /// <summary>
-    /// Records every name/handler pair it registers so they can be removed again later. The list is
-    /// static, so all instances share one record.
+    /// Records every name/handler pair it registers so they can be removed again later. Each
+    /// instance keeps its own record.
     /// </summary>
     public class gxEventClass
     {
@@ -46,7 +46,7 @@ namespace LanraZo
         }
 
         /// <summary>
-        /// Because the list is static, this removes the handlers registered through every instance.
+        /// Removes the handlers registered through this instance.
         /// </summary>
         public void UnregisterAllEvents()
         {
@@ -57,6 +57,6 @@ namespace LanraZo
             handlers.Clear();
         }
         
-        static List<KeyValuePair<int, gxEventHandler>> handlers = new List<KeyValuePair<int, gxEventHandler>>();
+        List<KeyValuePair<int, gxEventHandler>> handlers = new List<KeyValuePair<int, gxEventHandler>>();
     }
 }

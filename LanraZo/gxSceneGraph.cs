@@ -101,8 +101,29 @@ namespace LanraZo
 
     public class gxTreeScene : gxSceneNode
     {
+        /// <summary>
+        /// Nodes this many levels below the root are leaves and split no further.
+        /// </summary>
+        public const int MaxDepth = 4;
+
         public gxTreeScene(gxSceneNode parent) : base(parent)
         {
+        }
+
+        /// <summary>
+        /// Counts the Parent links up to the root, which is at depth 0.
+        /// </summary>
+        public int Depth
+        {
+            get
+            {
+                int depth = 0;
+                for (gxSceneNode node = Parent; node != null; node = node.Parent)
+                {
+                    depth++;
+                }
+                return depth;
+            }
         }
 
         ~gxTreeScene()
@@ -155,6 +176,8 @@ namespace LanraZo
         public gxQuadTreeScene(gxQuadTreeScene parent, BoundingBox box) : base(parent)
         {
             BoundingBox = box;
+            if (Depth >= MaxDepth)
+                return;
             // Only X and Z are halved, so each child keeps the node's full height and the split is
             // four columns.
             Vector3 halfSize = BoundingBox.Max - BoundingBox.Min;
@@ -184,6 +207,8 @@ namespace LanraZo
         public gxOctTreeScene(gxOctTreeScene parent, BoundingBox box) : base(parent)
         {
             BoundingBox = box;
+            if (Depth >= MaxDepth)
+                return;
             // Every axis is halved, giving eight octants. For example, a box from 0 to 8 yields
             // children 4 units wide.
             Vector3 halfSize = BoundingBox.Max - BoundingBox.Min;

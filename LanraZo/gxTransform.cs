@@ -62,10 +62,15 @@ namespace LanraZo
             }
             set
             {
-                // A matrix that cannot be decomposed, such as one with shear, is ignored and
+                // A matrix that cannot be decomposed, such as one with a zero scale, is ignored and
                 // leaves the transform unchanged.
-                if (value.Decompose(out m_vScale, out m_quaternion, out m_position))
+                Vector3 scale, position;
+                Quaternion rotation;
+                if (value.Decompose(out scale, out rotation, out position))
                 {
+                    m_vScale = scale;
+                    m_quaternion = rotation;
+                    m_position = position;
                     m_dirtyFlags |= Dirty_All;
                     // The given matrix is kept as is; only the inverse is rebuilt later.
                     m_dirtyFlags &= ~Dirty_Matrix;
@@ -125,7 +130,7 @@ namespace LanraZo
         public gxTransform PreTransform(gxTransform lhs)
         {
             m_position = TransformPoint(lhs.Position);
-            m_quaternion = Quaternion.Multiply(lhs.Rotation, m_quaternion);
+            m_quaternion = Quaternion.Multiply(m_quaternion, lhs.Rotation);
             m_vScale *= lhs.Scale;
             m_dirtyFlags |= Dirty_All;
             return this;
@@ -133,7 +138,7 @@ namespace LanraZo
         public gxTransform PostTransform(gxTransform lhs)
         {
             m_position = lhs.TransformPoint(this.Position);
-            m_quaternion = Quaternion.Multiply(m_quaternion, lhs.Rotation);
+            m_quaternion = Quaternion.Multiply(lhs.Rotation, m_quaternion);
             m_vScale *= lhs.Scale;
             m_dirtyFlags |= Dirty_All;
             return this;

@@ -47,9 +47,6 @@ namespace LanraZo.UI
                 {
                     Color = gxColor.Blend(Color, DestColor, elapsedTime * BlendRate);
 
-                    UIComponent.DrawColor.Pop();
-                    UIComponent.DrawColor.Push(Color);
-
                     if (DestColor == Color)
                     {
                         blendColor = false;
@@ -71,7 +68,8 @@ namespace LanraZo.UI
                 }
             }
 
-            // Fully transparent groups skip drawing themselves and all their children.
+            // A group whose parent draws fully transparent skips drawing itself and all its
+            // children. Its own colour, blended above, is pushed by base.Draw.
             if (DrawColor.Current.A > 0)
             {
                 base.Draw(elapsedTime, context);

@@ -87,6 +87,73 @@ namespace CheneyStar.Tests
             Assert.Equal(Color.White, stack.Current);
         }
 
+        class ColorProbe : UIComponent
+        {
+            public Color Seen;
+            public override void OnDraw(float elapsedTime, UIDrawContext context) { Seen = DrawColor.Current; }
+        }
+
+        [Fact]
+        public void FadingGroupDrawsWithItsOwnColourAndLeavesItsParentsToTheSiblingsAfterIt()
+        {
+            UIComponent parent = new UIComponent { Color = new Color(255, 0, 0, 255) };
+            UIGroup group = new UIGroup { Color = Color.White, DestColor = Color.Black };
+            ColorProbe inGroup = new ColorProbe(), sibling = new ColorProbe();
+            group.Attach(inGroup);
+            parent.Attach(group);
+            parent.Attach(sibling);
+            parent.Draw(0.5f, null);
+
+            Assert.Equal(gxColor.Multiply(parent.Color, group.Color), inGroup.Seen);
+            Assert.Equal(parent.Color, sibling.Seen);
+            Assert.Equal(Color.White, UIComponent.DrawColor.Current);
+        }
+
+        [Fact]
+        public void EventClassUnregistersOnlyTheHandlersItRegistered()
+        {
+            int calls = 0;
+            gxEventClass mine = new gxEventClass(), other = new gxEventClass();
+            mine.RegisterEvent("EngineRuleTestClassEvent", e => calls++);
+            other.UnregisterAllEvents();
+            gxEventSystem.Event(new gxEvent("EngineRuleTestClassEvent"));
+            mine.UnregisterAllEvents();
+            gxEventSystem.Event(new gxEvent("EngineRuleTestClassEvent"));
+
+            Assert.Equal(1, calls);
+        }
+
+        [Fact]
+        public void TrashActorInNoWorldIsDestroyedWithItsLastComponent()
+        {
+            gxTrashActor actor = new gxTrashActor();
+            actor.AttachComponent(new gxActorComponent(actor));
+            actor.Destroy();
+
+            Assert.True(actor.IsDestroyed);
+            Assert.Empty(actor.Components);
+        }
+
+        [Fact]
+        public void TransformKeepsItselfForAMatrixItCannotDecomposeAndComposesRotationsAsItComposesPoints()
+        {
+            gxTransform transform = new gxTransform { Position = new Vector3(1, 2, 3) };
+            transform.Matrix = Matrix.CreateScale(0, 1, 1) * Matrix.CreateTranslation(7, 8, 9);
+            Assert.Equal(new Vector3(1, 2, 3), transform.Position);
+            Assert.Equal(Vector3.One, transform.Scale);
+            Assert.Equal(Matrix.CreateTranslation(1, 2, 3), transform.Matrix);
+
+            // The combined transform sends a point where the two, applied one after the other, do.
+            gxTransform outer = new gxTransform { Rotation = Quaternion.CreateFromAxisAngle(Vector3.UnitX, MathHelper.PiOver2), Position = new Vector3(0, 0, 5) };
+            gxTransform inner = new gxTransform { Rotation = Quaternion.CreateFromAxisAngle(Vector3.UnitY, MathHelper.PiOver2), Position = new Vector3(2, 0, 0) };
+            Vector3 point = new Vector3(1, 2, 3);
+            Vector3 expected = outer.TransformPoint(inner.TransformPoint(point));
+            gxTransform pre = new gxTransform { Rotation = outer.Rotation, Position = outer.Position }.PreTransform(inner);
+            gxTransform post = new gxTransform { Rotation = inner.Rotation, Position = inner.Position }.PostTransform(outer);
+            Assert.True(Vector3.Distance(expected, pre.TransformPoint(point)) < 0.001f);
+            Assert.True(Vector3.Distance(expected, post.TransformPoint(point)) < 0.001f);
+        }
+
         class Step : gxFSMState
         {
             public List<string> Log;
