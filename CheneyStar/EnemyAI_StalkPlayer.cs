@@ -127,11 +127,8 @@ namespace CheneyStar
                 }
             }
 
-            // With avoidance on, any nearby bullet forces avoid mode whatever its distance.
-            // Otherwise this only triggers inside the avoid radius. When nothing was found, the
-            // radius stays 0 and the 0 < 0 test is false, so gaClosestAsteroid is never
-            // dereferenced as null below.
-            if ((avoidance && gaClosestAsteroid != null && gaClosestAsteroid.Faction != Faction.Nuetral) || closestAsteroidSquared < fAsteroidAvoidRadius * fAsteroidAvoidRadius) // we're in avoid mode...
+            // Avoid mode triggers only inside the avoid radius, for bullets and asteroids alike.
+            if (gaClosestAsteroid != null && closestAsteroidSquared < fAsteroidAvoidRadius * fAsteroidAvoidRadius) // we're in avoid mode...
             {
 
                 if (gaClosestAsteroid.Faction != Faction.Nuetral)

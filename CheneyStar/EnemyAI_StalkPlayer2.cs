@@ -116,9 +116,8 @@ namespace CheneyStar
 				}
 			}
 
-			// && binds before ||: with avoidance, any nearby bullet triggers evasion; otherwise
-			// the enemy only reacts inside avoidSize.
-			if( avoidance && avoidActor != null && avoidActor.Faction != Faction.Nuetral || avoidDist < ( avoidSize * avoidSize ) )
+			// The enemy only evades what is inside avoidSize, bullets and asteroids alike.
+			if( avoidActor != null && avoidDist < ( avoidSize * avoidSize ) )
 			{
 				// The dodge from bullets circles the player sideways while still facing them.
 				if( avoidActor.Faction != Faction.Nuetral ) //Player bullets

@@ -1,5 +1,6 @@
 using System.Linq;
 using LanraZo;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -55,6 +56,35 @@ namespace CheneyStar.Tests
             game.RunUntil(() => Fsm.State is GameState_StartLevel, 30);
             Assert.Equal(1, data.Difficulty);
             Assert.NotSame(boss, Fsm.GameWorld.Enemies.OfType<CheneyStar>().Single());
+
+            game.Surrender();
+        }
+
+        [Fact]
+        public void AdvancedEnemiesChasePastAFarBulletAndDodgeOneNearThem()
+        {
+            game.PlayFromMainMenu();
+            PlayerShip ship = (PlayerShip)Fsm.GameWorld.Player;
+            // The bullet and the enemy are far out, where no asteroid is nearer than the bullet.
+            Bullet bullet = new Bullet(ship);
+            Fsm.GameWorld.AddToWorld(bullet);
+            bullet.Transform.Position = ship.Transform.Position * 4;
+            Vector3 away = Vector3.Normalize(new Vector3(1, 2, 3));
+            GameActor enemy = new GameActor { AdvancedAI = true, ShootRange = 500, CanShoot = false, GameWorld = Fsm.GameWorld };
+            foreach (GameAIState ai in new GameAIState[] { new EnemyAI_StalkPlayer(enemy, 9999), new EnemyAI_StalkPlayer2(enemy, 9999) })
+            {
+                ai.Start(null);
+                enemy.Transform.Position = bullet.Transform.Position + away * bullet.Bounds.Radius * 20;
+                ai.Tick(0.01f);
+                Vector3 toShip = Vector3.Normalize(ship.Transform.Position - enemy.Transform.Position);
+                Assert.True(Vector3.Distance(toShip, enemy.MoveDir) < 0.001f);
+
+                enemy.Transform.Position = bullet.Transform.Position + away * bullet.Bounds.Radius * 2;
+                ai.Tick(0.01f);
+                toShip = Vector3.Normalize(ship.Transform.Position - enemy.Transform.Position);
+                Assert.True(Vector3.Distance(toShip, enemy.MoveDir) > 0.5f);
+            }
+            bullet.Destroy();
 
             game.Surrender();
         }
