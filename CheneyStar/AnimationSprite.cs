@@ -85,9 +85,9 @@ namespace CheneyStar
 			if (Anims.ContainsKey(name.GetHashCode()))
 			{
 				Anim anim = Anims[name.GetHashCode()];
-				// Calling again with the current animation only updates mirroring and does not
-				// restart playback.
-				if (anim != ActiveAnim)
+				// Calling again with the current animation while it plays only updates mirroring
+				// and does not restart playback; a finished one starts again.
+				if (anim != ActiveAnim || !bPlaying)
 				{
 					ActiveAnim = anim;
 					bPlaying = true;

@@ -97,9 +97,10 @@ namespace LanraZo.UI
             {
                 Anim anim = Anims[name.GetHashCode()];
 
-                // Replaying the active animation keeps its time and frame, so calling this every
-                // tick does not restart it; only the mirroring is updated.
-                if (anim != ActiveAnim)
+                // Replaying the active animation while it plays keeps its time and frame, so
+                // calling this every tick does not restart it; only the mirroring is updated. A
+                // finished or stopped one starts again.
+                if (anim != ActiveAnim || !bPlaying)
                 {
                     ActiveAnim = anim;
                     bPlaying = true;

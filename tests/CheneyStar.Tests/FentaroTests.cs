@@ -82,6 +82,18 @@ namespace CheneyStar.Tests
         }
 
         [Fact]
+        public void HerHitAnimationStopsAtItsEndAndPlaysAgainWhenAskedAgain()
+        {
+            UIAnimationImage aralia = new UIAnimationImage(new Rectangle(200, 500, 256, 256));
+            aralia.AddAnimation("Hit", "UI/Textures/FENTARO/Aralia_Hit", 19.0f, false);
+            aralia.PlayAnim("Hit", false);
+            aralia.OnDraw(1000, null);
+            Assert.True(aralia.IsDonePlaying());
+            aralia.PlayAnim("Hit", false);
+            Assert.False(aralia.IsDonePlaying());
+        }
+
+        [Fact]
         public void ShotsAndBodiesHitOnlyWhereTheirBoxesOverlap()
         {
             // A jeep: 200 x 80 half size; a shot is a 48 x 48 box.
