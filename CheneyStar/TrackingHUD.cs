@@ -39,9 +39,8 @@ namespace CheneyStar
             PlayerShip player = GameFSM.Singleton.GameWorld.Player as PlayerShip;
             if (player != null)
             {
-                Vector3 npc_dir = player.Transform.Position;
-                // Pitch and yaw are taken from the player's position vector, so the reading is the
-                // direction from the world origin to the player, not the way the ship faces.
+                Vector3 npc_dir = player.FaceDir;
+                // Pitch and yaw are taken from the way the ship faces.
                 gxTrig.GetPitchYawRoll(ref npc_dir, out FValue.X, out FValue.Y, out vpitch);
                 FValue.X = MathHelper.WrapAngle(FValue.X);
                 FValue.Y = MathHelper.WrapAngle(FValue.Y);
